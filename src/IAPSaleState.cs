@@ -1,0 +1,3 @@
+public static class IAPSaleState {
+    public static bool watchedAdvertisement = false;
+}
