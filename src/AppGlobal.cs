@@ -59,6 +59,9 @@ public class AppGlobal : MonoBehaviour
 		DebugSettings.VerboseDebugging = false;		
 		AppSettings.LoadOrReset();
 		SaveFile.LoadAutoOrUserSave();
+#if DEMO
+		DemoTimer.StartDemoTimer(Configuration.MINUTES_PER_DEMO_PLAY);
+#endif
 
 		DebugUtils.LogYellow("currentSaveSlot: " + AppSettings.SaveSlot, true);
 	}

@@ -78,6 +78,13 @@ public class DebugAllVariables
     {
         if (!_added)
         {
+            foreach (string name in ALL_VARIABLE_NAMES.Keys)
+            {
+                if (!SaveFile.variables.ContainsKey(name))
+                {
+                    SaveFile.variables.Add(name, ALL_VARIABLE_NAMES[name]);
+                }
+            }
             _added = true;
         }
     }

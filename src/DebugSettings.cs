@@ -128,10 +128,15 @@ public static class DebugSettings
     }
 
     /// <summary>
-    /// Has an empty body, so the on/off messages passed in here are never shown.
+    /// Shows the message in the game's debug status text; outside the Game scene it is not shown.
     /// </summary>
     private static void DebugMessage(string in_message)
     {
+        _game = Object.FindObjectOfType<GameController>();
+        if (_game != null)
+        {
+            SharedUI.DisplayDebugStatus(in_message, _game.debugTool.variableDebugDisplay);
+        }
     }
 
     public static bool debugToolActive = false;

@@ -102,6 +102,8 @@ public class DebugTool : MonoBehaviour
 
     public void ToggleDebugToolActive()
     {
+        DebugSettings.debugToolActive = !DebugSettings.debugToolActive;
+        ToggleDebugUIVisible();
     }
 
     private void ToggleDebugUIVisible()

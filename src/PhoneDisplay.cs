@@ -140,7 +140,7 @@ public class PhoneDisplay : DialogueDisplay
         if (SaveFile.Language != "en")
         {
             string stringID = StringLocalizer.GetStringIDFromEnglishText (in_message);
-            in_message = StringLocalizer.GetString (stringID, null, null);
+            in_message = StringLocalizer.GetString (stringID);
 
             if (debug) 
             {
@@ -204,7 +204,7 @@ public class PhoneDisplay : DialogueDisplay
         if (SaveFile.Language != "en")
         {
             string stringID = StringLocalizer.GetStringIDFromEnglishText (in_text);
-            in_text = StringLocalizer.GetString (stringID, null, null);
+            in_text = StringLocalizer.GetString (stringID);
 
             if (debug) 
             {

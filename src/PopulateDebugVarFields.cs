@@ -17,6 +17,7 @@ public class PopulateDebugVarFields : MonoBehaviour
 
     public void InitializeContent()
     {
+        DebugAllVariables.AddAllVariablesIfNeeded();
         _fieldPrefab = Resources.Load<Image>(FIELD_PREFAB_NAME);
         definedVariables = new Dictionary<string, Text>();
 

@@ -34,9 +34,8 @@ public class StringExtractor : MonoBehaviour
             }
 
             string s2 = string.Join(string.Empty, s.Split(new string[] { ".xml" }, System.StringSplitOptions.None));// remove extension
-            // Splits on a backslash after the chapter name, so paths must use Windows separators.
-            // Otherwise parsedFile has one element and [1] throws.
-            string[] parsedFile = s2.Split(new string[] { chapterName + "\\" }, System.StringSplitOptions.None);// remove directory path
+            // Splits on the platform's directory separator after the chapter name.
+            string[] parsedFile = s2.Split(new string[] { chapterName + Path.DirectorySeparatorChar }, System.StringSplitOptions.None);// remove directory path
 
             string filename = parsedFile[1];
             allText += "FILE: " + filename + "\r\n";

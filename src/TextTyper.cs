@@ -58,7 +58,7 @@ public class TextTyper : MonoBehaviour
     public void SetString (string in_string)
     {
         // The input is passed as a string ID; the typed text is the result of that lookup.
-        _string          = StringLocalizer.GetString (in_string, null, null);
+        _string          = StringLocalizer.GetString (in_string);
         _beganTypingTime = Time.time;
         _state           = STATE_TYPING;
 

@@ -112,7 +112,7 @@ public class UserChoiceDisplay : MonoBehaviour
         if (SaveFile.Language != "en")
         {
             string stringID = StringLocalizer.GetStringIDFromEnglishText (in_text);
-            in_text = StringLocalizer.GetString (stringID, null, null);
+            in_text = StringLocalizer.GetString (stringID);
 
             if (debug)
             {

@@ -28,8 +28,8 @@ public class VariableExtractor : MonoBehaviour
             }
 
             string s2 = string.Join(string.Empty, s.Split(new string[] { ".xml" }, System.StringSplitOptions.None));// remove extension
-            // As in StringExtractor, this relies on backslash separators. Otherwise [1] throws.
-            string[] parsedFile = s2.Split(new string[] { episodeName + "\\" }, System.StringSplitOptions.None);// remove directory path
+            // As in StringExtractor, this splits on the platform's directory separator.
+            string[] parsedFile = s2.Split(new string[] { episodeName + Path.DirectorySeparatorChar }, System.StringSplitOptions.None);// remove directory path
 
             string filename = parsedFile[1];
 

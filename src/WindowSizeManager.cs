@@ -14,6 +14,7 @@ public class WindowSizeManager : MonoBehaviour
 
     private void Start()
     {
+        SetWindowSize();
     }
 
     private void SetWindowSize()

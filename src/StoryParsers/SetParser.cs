@@ -45,6 +45,7 @@ public class SetParser : MonoBehaviour
 
         // Indexer assignment adds the key or overwrites it, so repeated sets keep the last value.
         SaveFile.variables[setter.name] = setter.newValue;
+        UpdateDebugTool(setter, game);
 
         game.AdvanceStory();
     }

@@ -39,7 +39,7 @@ public class TextParser : MonoBehaviour
         if (SaveFile.Language != "en")
         {
             string id = StringLocalizer.GetStringIDFromEnglishText(dialogue);
-            dialogue = StringLocalizer.GetString(id, null, null);
+            dialogue = StringLocalizer.GetString(id);
 
             if ( debug ) DebugUtils.LogYellow("Looking up translation for: " + id + "\r\n" + dialogue, true);
         }

@@ -1,0 +1,113 @@
+// Drives the player in-process, as a user at the console would. Each run loads the game, the
+// engine stand-in and the player into an isolation context of its own, so that the game's static
+// state starts fresh, with a fresh data folder.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+
+public sealed class PlayerRun
+{
+    readonly AssemblyLoadContext _context = new Isolated();
+    readonly StringWriter _output = new StringWriter();
+    readonly object _session;
+    int _read;
+
+    public string data { get; }
+
+    /// <summary>The text printed since the last command: its log lines and the screen.</summary>
+    public string last { get; private set; }
+
+    /// <summary>Starts the player on a scene; in_files are written to the data folder first.</summary>
+    public PlayerRun(string in_scene = "MainMenu", string in_data = null, params (string name, string text)[] in_files)
+    {
+        data = in_data ?? Directory.CreateTempSubdirectory("player-test-").FullName;
+        foreach ((string name, string text) in in_files)
+        {
+            System.IO.File.WriteAllText(Path.Combine(data, name), text);
+        }
+        Type session = Type("Session");
+        _session = Activator.CreateInstance(session, data, _output);
+        session.GetMethod("Start").Invoke(_session, new object[] { in_scene });
+        Take();
+    }
+
+    void Take()
+    {
+        string all = _output.ToString();
+        last = all.Substring(_read);
+        _read = all.Length;
+    }
+
+    /// <summary>Runs console commands, one a line; returns what the last one printed.</summary>
+    public string Do(params string[] in_commands)
+    {
+        foreach (string command in in_commands)
+        {
+            _session.GetType().GetMethod("Run").Invoke(_session, new object[] { command });
+            Take();
+        }
+        return last;
+    }
+
+    /// <summary>The screen as it is now, without letting time pass.</summary>
+    public string Screen()
+    {
+        return (string)_session.GetType().GetMethod("Screen").Invoke(_session, null);
+    }
+
+    public bool ended
+    {
+        get { return (bool)_session.GetType().GetProperty("ended").GetValue(_session); }
+    }
+
+    public Type Type(string in_name)
+    {
+        foreach (Assembly assembly in _context.Assemblies)
+        {
+            Type found = assembly.GetType(in_name);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        foreach (string name in new[] { "Player", "Game", "Stubs" })
+        {
+            Type found = _context.LoadFromAssemblyName(new AssemblyName(name)).GetType(in_name);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        throw new ArgumentException("no type " + in_name);
+    }
+
+    /// <summary>A test's own call into the game or a stand-in, e.g. to make a purchase succeed.</summary>
+    public object Call(string in_type, string in_method, params object[] in_args)
+    {
+        return Type(in_type).GetMethod(in_method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, in_args);
+    }
+
+    public object Get(string in_type, string in_member)
+    {
+        Type type = Type(in_type);
+        const BindingFlags STATIC = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
+        PropertyInfo property = type.GetProperty(in_member, STATIC);
+        return property != null ? property.GetValue(null) : type.GetField(in_member, STATIC).GetValue(null);
+    }
+
+    public string File(string in_name)
+    {
+        string path = Path.Combine(data, in_name);
+        return System.IO.File.Exists(path) ? System.IO.File.ReadAllText(path) : null;
+    }
+
+    sealed class Isolated : AssemblyLoadContext
+    {
+        protected override Assembly Load(AssemblyName in_name)
+        {
+            string path = Path.Combine(AppContext.BaseDirectory, in_name.Name + ".dll");
+            return in_name.Name is "Player" or "Game" or "Stubs" && System.IO.File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+        }
+    }
+}
