@@ -1,6 +1,7 @@
 // Builders of the menu scenes and the menu prefabs (AppGlobal, AlertBox, OptionBox). Each scene
 // controller is made first under the canvas, so its Awake creates AppGlobal before the other
 // components wake.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -151,11 +152,16 @@ public static class MenuScenes
         Ui.Button("Main Menu", c, menu.GoToMainMenu);
         Ui.Button("Back", c, menu.GoToGame);
         SwapTabs tabs = Ui.Add<SwapTabs>("Tabs", c);
-        tabs.tabButtons = new[] { Ui.Button("Credits", tabs.transform, () => tabs.SelectTab(0)), Ui.Button("Fonts", tabs.transform, () => tabs.SelectTab(1)) };
+        tabs.tabButtons = new[]
+        {
+            Ui.Button("Credits", tabs.transform, () => tabs.SelectTab(0)),
+            Ui.Button("Fonts", tabs.transform, () => tabs.SelectTab(1)),
+        };
         GameObject credits = Ui.Node("Credits Menu", c);
         tabs.tabMenus = new[] { credits, Panel("Fonts Menu", c, "Fonts: Open Sans, Noto Emoji", false) };
         ScrollRect scroll = Ui.Add<ScrollRect>("Credits Scroll", credits.transform);
-        Ui.Label("Credits Text", scroll.transform, "Credits\nWriting and design: the story team\nArt: the art team\nMusic: the sound team\nThank you for playing!");
+        Ui.Label("Credits Text", scroll.transform,
+            "Credits\nWriting and design: the story team\nArt: the art team\nMusic: the sound team\nThank you for playing!");
         AutoScroller scroller = scroll.gameObject.AddComponent<AutoScroller>();
         scroller.creditScrollRect = scroll;
         scroller.startScrollPosition = 1f;
@@ -163,6 +169,12 @@ public static class MenuScenes
         scroller.framesPerSecond = 30f;
         scroller.scrollTime = 10f;
         return canvas;
+    }
+
+    static void ShowOnly(GameObject in_shown, GameObject in_hidden)
+    {
+        in_shown.SetActive(true);
+        in_hidden.SetActive(false);
     }
 
     public static GameObject BuildEpisodes()
@@ -186,15 +198,16 @@ public static class MenuScenes
         SelectDefaultEpisodeMenuItem list = Ui.Add<SelectDefaultEpisodeMenuItem>("Episode Menu", c);
         menu.episodeMenu = list;
         list.specialEpisodesBeginAt = 8;
-        list.episodes = new System.Collections.Generic.List<Button>();
+        list.episodes = new List<Button>();
         GameObject episodesPanel = Ui.Node("Episode List Panel", list.transform);
         GameObject specialPanel = Ui.Node("Special Stories Panel", list.transform, false);
-        list.episodeListButton = Ui.Button("Episode List", list.transform, () => { episodesPanel.SetActive(true); specialPanel.SetActive(false); });
-        list.specialListButton = Ui.Button("Special Stories", list.transform, () => { specialPanel.SetActive(true); episodesPanel.SetActive(false); });
+        list.episodeListButton = Ui.Button("Episode List", list.transform, () => ShowOnly(episodesPanel, specialPanel));
+        list.specialListButton = Ui.Button("Special Stories", list.transform, () => ShowOnly(specialPanel, episodesPanel));
         for (int n = 1; n <= 9; n++)
         {
             int episode = n;
-            EpisodeAvailabilityDisplay display = Ui.Add<EpisodeAvailabilityDisplay>("Episode " + n + " Panel", (n < 8 ? episodesPanel : specialPanel).transform);
+            Transform panel = (n < list.specialEpisodesBeginAt ? episodesPanel : specialPanel).transform;
+            EpisodeAvailabilityDisplay display = Ui.Add<EpisodeAvailabilityDisplay>("Episode " + n + " Panel", panel);
             display.episodeNumber = n;
             display.episodeButton = Ui.Button("Episode " + n, display.transform, () => menu.SelectEpisode(episode));
             display.lockImage = Ui.Add<Image>("Episode " + n + " Lock", display.transform);

@@ -23,7 +23,7 @@ public class Session
         Application.persistentDataPath = in_dataFolder ?? Application.persistentDataPath;
         Directory.CreateDirectory(Application.persistentDataPath);
         Engine.log = line => _out.WriteLine(Plain(line));
-        Scenes.Register();
+        SceneRegistry.Register();
         Prefabs.Register();
     }
 
@@ -231,7 +231,7 @@ public class Session
 
     static void Visit(Transform in_transform, int in_depth, Action<GameObject, int> in_visit)
     {
-        if (!in_transform.gameObject.activeInHierarchy)
+        if (!in_transform.gameObject.activeInHierarchy || in_transform.localScale == Vector3.zero)
         {
             return;
         }

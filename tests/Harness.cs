@@ -96,6 +96,14 @@ public sealed class PlayerRun
         return property != null ? property.GetValue(null) : type.GetField(in_member, STATIC).GetValue(null);
     }
 
+    /// <summary>A member of the first active component of that type, e.g. a scroll position.</summary>
+    public object Member(string in_type, string in_member)
+    {
+        object found = Type("UnityEngine.Object").GetMethod("FindObjectOfType", new[] { typeof(Type) }).Invoke(null, new object[] { Type(in_type) });
+        PropertyInfo property = found.GetType().GetProperty(in_member);
+        return property != null ? property.GetValue(found) : found.GetType().GetField(in_member).GetValue(found);
+    }
+
     public string File(string in_name)
     {
         string path = Path.Combine(data, in_name);
@@ -109,5 +117,23 @@ public sealed class PlayerRun
             string path = Path.Combine(AppContext.BaseDirectory, in_name.Name + ".dll");
             return in_name.Name is "Player" or "Game" or "Stubs" && System.IO.File.Exists(path) ? LoadFromAssemblyPath(path) : null;
         }
+    }
+}
+
+/// <summary>Data folder files for a game saved in slot 0.</summary>
+public static class Saved
+{
+    public static (string, string) Settings(string in_version = "2017.11.29-pm", int in_slot = 0)
+    {
+        return ("settings.xml", "<settings><dataVersion>" + in_version + "</dataVersion><mute>False</mute><currentSaveSlot>" + in_slot + "</currentSaveSlot></settings>");
+    }
+
+    public static (string, string) Slot(int in_slot = 0, string in_episode = "episode1", string in_file = "sc_day1_morningroom", string in_position = "0",
+        string in_music = "neutral", string in_extra = "", string in_variables = "", string in_name = "Ann", string in_user = "autosave")
+    {
+        return (in_slot + "_" + in_user + ".xml", "<autosave><player>" + in_name + "</player><pronoun>theyThemTheirs</pronoun><gender>male</gender><currentEpisode>"
+            + in_episode + "</currentEpisode><timestamp>1/2/2020 10:00:00</timestamp><variables>" + in_variables + "</variables><episode><baseURL>"
+            + in_episode + "</baseURL><filename>" + in_file + "</filename><positionInFile>" + in_position + "</positionInFile><currentMusic>"
+            + in_music + "</currentMusic><displayMode>normal</displayMode>" + in_extra + "</episode></autosave>");
     }
 }

@@ -352,7 +352,7 @@ namespace UnityEngine
             }
             SceneManager.active = new Scene(scene);
             int firstNew = _nextOrder;
-            Build(SCENES[scene]);
+            Guard(() => Build(SCENES[scene]));
             foreach (GameObject root in Roots())
             {
                 if (root.order >= firstNew)

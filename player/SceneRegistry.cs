@@ -1,7 +1,7 @@
 // Registers each scene's builder and each prefab that the game loads by name (see README.md).
 using UnityEngine;
 
-public static class Scenes
+public static class SceneRegistry
 {
     public static void Register()
     {

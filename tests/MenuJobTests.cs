@@ -1,0 +1,187 @@
+// One test a job for the menus, slots, options, episodes, store, videos, end of episode and the
+// Android start (JOBS.md 1-5, 19-24, 29-31), each through the player as a user would drive it.
+using System.IO;
+using Xunit;
+
+public class MenuJobTests
+{
+    static PlayerRun WithSave(string in_scene = "MainMenu", params (string, string)[] in_more)
+    {
+        (string, string)[] files = new (string, string)[in_more.Length + 2];
+        files[0] = Saved.Settings();
+        files[1] = Saved.Slot();
+        in_more.CopyTo(files, 2);
+        return new PlayerRun(in_scene, null, files);
+    }
+
+    [Fact]
+    public void StartLoadsTheSettingsTheSlotTheStoreAndVideosThenPlaysTheTheme()
+    {
+        PlayerRun p = WithSave();
+        Assert.Contains("currentSaveSlot: 0", p.last);
+        Assert.Contains("[IAPManager] Init complete", p.last);
+        Assert.Contains("InitAds()", p.last);
+        Assert.Contains("== MainMenu", p.last);
+        Assert.Contains("Music: plays theme", p.last);
+        Assert.Contains("Continue: (button)", p.last);
+    }
+
+    [Fact]
+    public void AFirstStartGoesToCharacterOnceAndWritesDefaultSettings()
+    {
+        PlayerRun p = new PlayerRun("MainMenu", null, ("0_autosave.xml", "<autosave/>"));
+        Assert.Contains("== Character", p.last);
+        Assert.Contains("<dataVersion>2017.11.29-pm</dataVersion>", p.File("settings.xml"));
+        Assert.Null(p.File("0_autosave.xml"));
+        string menu = p.Do("press Back");
+        Assert.Contains("== MainMenu", menu);
+        Assert.Contains("Continue: (button, disabled)", p.Do("wait 1"));
+    }
+
+    [Fact]
+    public void ContinueResumesTheSavedGameWithItsMusic()
+    {
+        PlayerRun p = WithSave();
+        string game = p.Do("press Continue");
+        Assert.Contains("== Game", game);
+        Assert.Contains("plays neutral", p.Do("wait 1"));
+    }
+
+    [Fact]
+    public void CharacterTakesANameALookAndPronouns()
+    {
+        PlayerRun p = new PlayerRun("Character");
+        Assert.Contains("Preview Text: Say hi to her!", p.last);
+        Assert.Contains("Name Entry: [Ann□□b□]", p.Do("type Name Entry = Ann&/b\\"));
+        Assert.Contains("Look Male: (on)", p.Do("press Look Male"));
+        Assert.Contains("Look Female: (off)", p.last);
+        Assert.Contains("Preview Text: Say hi to them!", p.Do("press Go By They"));
+        Assert.Contains("Preview Text: Say hi to him!", p.Do("press Go By He"));
+        Assert.Contains("== SelectSaveSlot", p.Do("press Next"));
+    }
+
+    [Fact]
+    public void ANewGameTakesASlotAndStartsEpisodeOneAsTheCharacter()
+    {
+        PlayerRun p = WithSave("Character");
+        p.Do("type Name Entry = Bo", "press Look Male", "press Go By He", "press Next");
+        Assert.Contains("Next: (button, disabled)", p.last);
+        string asked = p.Do("press Slot 1");
+        Assert.Contains("Option Message: Select this slot for your new game?", asked);
+        p.Do("press Option 1");
+        Assert.Contains("Slot 1 Name: Bo's Story", p.last);
+        Assert.Contains("Slot 1 Episode: Episode 1", p.last);
+        Assert.Contains("== Game", p.Do("press Next"));
+        string save = p.File("0_autosave.xml");
+        Assert.Contains("<player>Bo</player>", save);
+        Assert.Contains("<pronoun>heHimHis</pronoun>", save);
+        Assert.Contains("<gender>male</gender>", save);
+        Assert.Contains("<filename>sc_day1_morningroom</filename>", save);
+    }
+
+    [Fact]
+    public void LanguageQuitAndEscapeOnEachScreen()
+    {
+        PlayerRun p = WithSave();
+        p.Do("press English", "press Chinese");
+        Assert.DoesNotContain("error", p.last);
+        p.Do("key escape");
+        Assert.True(p.ended);
+        foreach ((string from, string to) in new[] { ("Character", "MainMenu"), ("SelectSaveSlot", "Character"), ("SaveSlots", "Game"),
+            ("Options", "Game"), ("Episodes", "MainMenu"), ("EndEpisode", "Episodes"), ("Game", "Options") })
+        {
+            Assert.Contains("== " + to + " ", WithSave(from).Do("key escape"));
+        }
+    }
+}
+
+public class SlotOptionAndEpisodeJobTests
+{
+    static PlayerRun WithSave(string in_scene, params (string, string)[] in_files)
+    {
+        (string, string)[] files = new (string, string)[in_files.Length + 1];
+        files[0] = Saved.Settings();
+        in_files.CopyTo(files, 1);
+        return new PlayerRun(in_scene, null, files);
+    }
+
+    [Fact]
+    public void SaveSlotsSaveAskBeforeOverwritingAndLoad()
+    {
+        PlayerRun p = WithSave("SaveSlots", Saved.Slot(in_position: "5"));
+        Assert.Contains("Slot 2 Episode: Save Story", p.last);
+        string saved = p.Do("press Save 2");
+        Assert.Contains("Alert Message: Saved!", saved);
+        Assert.Contains("Slot 2 Name: Ann's Story", saved);
+        Assert.Contains("<positionInFile>5</positionInFile>", p.File("1_usersave.xml"));
+        Assert.Contains("Option Message: Overwrite this slot with / your current game?", p.Do("press Alert Button", "press Save 1"));
+        p.Do("press Option 1");
+        Assert.Contains("Alert Message: Saved!", p.last);
+        Assert.Contains("Option Message: Load the game in this slot", p.Do("press Alert Button", "press Load 2"));
+        Assert.Contains("== Game", p.Do("press Option 1"));
+        Assert.Contains("<positionInFile>5</positionInFile>", p.File("1_autosave.xml"));
+    }
+
+    [Fact]
+    public void LoadAutosaveAsksThenPlays()
+    {
+        PlayerRun p = WithSave("SaveSlots", Saved.Slot());
+        Assert.Contains("Autosave Name: Ann's Story", p.last);
+        Assert.Contains("Option Message: Load the last autosave", p.Do("press Load Autosave"));
+        Assert.Contains("== Game", p.Do("press Option 1"));
+    }
+
+    [Fact]
+    public void ErasingTheCurrentSlotMovesToAnotherOrToCharacter()
+    {
+        PlayerRun p = WithSave("SaveSlots", Saved.Slot(), Saved.Slot(2, in_name: "Cy"));
+        p.Do("press Erase 1", "press Option 1");
+        Assert.Contains("Slot 1 Episode: Save Story", p.last);
+        Assert.Contains("<currentSaveSlot>2</currentSaveSlot>", p.File("settings.xml"));
+        Assert.Null(p.File("0_autosave.xml"));
+        Assert.Contains("Alert Message: Last save slot erased", p.Do("press Erase 3", "press Option 1"));
+        Assert.Contains("== Character", p.Do("press Alert Button"));
+    }
+
+    [Fact]
+    public void OptionsRestartTheEpisodeSwapTabsAndScrollTheCredits()
+    {
+        PlayerRun p = WithSave("Options", Saved.Slot(in_position: "5", in_file: "sc_day1_openlocker"));
+        Assert.Contains("Option Message: Are you sure you want / to restart this episode?", p.Do("press Restart Episode"));
+        Assert.Contains("== MainMenu", p.Do("press Option 1"));
+        Assert.Contains("<positionInFile>0</positionInFile>", p.File("0_autosave.xml"));
+        Assert.Contains("<filename>sc_day1_morningroom</filename>", p.File("0_autosave.xml"));
+
+        PlayerRun empty = new PlayerRun("Options");
+        float start = (float)empty.Member("UnityEngine.UI.ScrollRect", "verticalNormalizedPosition");
+        Assert.Contains("Alert Message: Current save slot is empty.", empty.Do("press Restart Episode"));
+        Assert.True((float)empty.Member("UnityEngine.UI.ScrollRect", "verticalNormalizedPosition") < start);
+        Assert.Contains("Credits Text", empty.last);
+        string fonts = empty.Do("press Fonts");
+        Assert.DoesNotContain("Credits Text", fonts);
+        Assert.Contains("Credits Text", empty.Do("press Credits"));
+    }
+
+    [Fact]
+    public void EpisodesPreviewLockPlayAndTheDefaultList()
+    {
+        PlayerRun p = WithSave("Episodes", Saved.Slot());
+        Assert.Contains("Preview Description: Welcome to Weasel Heights.", p.last);
+        Assert.Contains("Preview Background: image locker_opened", p.last);
+        Assert.Contains("Hero Unit", p.last);
+        string locked = p.Do("press Episode 3");
+        Assert.Contains("Preview Background: image school_poster", locked);
+        Assert.Contains("Play: (button, disabled)", locked);
+        Assert.Contains("Lock Text", locked);
+        Assert.Contains("Play is not interactable", p.Do("press Play"));
+
+        PlayerRun special = WithSave("Episodes", Saved.Slot(in_episode: "episode9", in_file: "d1_00_variables"));
+        Assert.Contains("Episode 9: (button)", special.last);
+        Assert.DoesNotContain("Episode 1: (button)", special.last);
+
+        PlayerRun done = WithSave("Episodes", Saved.Slot(in_episode: "episode2", in_file: "d1_00_variables", in_variables: "completedEpisode2,True"));
+        Assert.Contains("== Game", done.Do("press Episode 3", "press Play"));
+        Assert.Contains("<filename>d1_00_variables</filename>", done.File("0_autosave.xml"));
+        Assert.Contains("<currentEpisode>episode3</currentEpisode>", done.File("0_autosave.xml"));
+    }
+}
