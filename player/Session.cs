@@ -246,7 +246,7 @@ public class Session
     static string Plain(string in_text)
     {
         string visible = Regex.Replace(in_text ?? string.Empty, "<color=#[0-9a-fA-F]{6}00>.*?</color>", string.Empty, RegexOptions.Singleline);
-        return Regex.Replace(visible, "</?(b|i|color|size)(=[^>]*)?>", string.Empty);
+        return Regex.Replace(visible, "</?(b|i|color|size)(=[^>]*)?>", string.Empty, RegexOptions.IgnoreCase);
     }
 
     /// <summary>What is on screen: each active object that shows something, then the OnGUI labels.</summary>

@@ -365,6 +365,8 @@ public class SharedUI : MonoBehaviour
 
     public static void DisplayDebugStatus(string in_message, Text in_display)
     {
+        // An earlier message's fade and clear would otherwise cut this one short.
+        LeanTween.cancel(in_display.gameObject);
         in_display.text = in_message;
 
         // Resets alpha to 1 so a repeat message is visible before it fades again over 5 s.

@@ -185,3 +185,96 @@ public class SlotOptionAndEpisodeJobTests
         Assert.Contains("<currentEpisode>episode3</currentEpisode>", done.File("0_autosave.xml"));
     }
 }
+
+public class StoreVideoAndEndJobTests
+{
+    static PlayerRun WithSave(string in_scene, string in_episode = "episode1")
+    {
+        return new PlayerRun(in_scene, null, Saved.Settings(), Saved.Slot(in_episode: in_episode));
+    }
+
+    [Fact]
+    public void TheStoreAnswersEveryPurchaseUnpaidAndOnlyATestCanPay()
+    {
+        PlayerRun p = WithSave("Episodes");
+        Assert.Contains("Option Message: S A V E ! / Purchase LongStory / All Episode Bundle ?", p.Do("press Bundle"));
+        Assert.Contains("Alert Message: Unable to complete purchase / Error: PaymentDeclined", p.Do("press Option 1"));
+        Assert.Contains("Option Message: S A V E  50 %", p.Do("press Alert Button", "press Sale"));
+        Assert.Contains("Alert Message: Unable to complete purchase / Error: PaymentDeclined", p.Do("press Option 1"));
+        Assert.Contains("Alert Message: Purchases were restored on install.", p.Do("press Alert Button", "press Restore"));
+        Assert.DoesNotContain("<bundleUnlocked>True</bundleUnlocked>", p.File("settings.xml"));
+
+        p.Do("press Alert Button", "press Bundle", "press Option 1");
+        p.Call("UnityEngine.Purchasing.StandInStore", "CompletePurchase", "bundleUnlocked");
+        Assert.Contains("<bundleUnlocked>True</bundleUnlocked>", p.File("settings.xml"));
+    }
+
+    [Fact]
+    public void ARewardedVideoOffersTheDiscountedChapterThroughTheStore()
+    {
+        PlayerRun p = WithSave("MainMenu");
+        string shown = p.Do("press Watch Video");
+        Assert.Contains("(a rewarded video plays", shown);
+        Assert.Contains("== Episodes", shown);
+        Assert.Contains("Sale: (button)", shown);
+        string after = p.Do("wait 3");
+        Assert.Contains("Triggering discount purchase", after);
+        Assert.Contains("Alert Message: Unable to complete purchase / Error: PaymentDeclined", after);
+        Assert.DoesNotContain("Sale: (button)", after);
+        Assert.Contains("Preview Description: While trying to solve the mystery of Em", after);
+
+        PlayerRun episodes = WithSave("Episodes");
+        Assert.Contains("Alert Message: Unable to complete purchase", episodes.Do("press Watch Video", "wait 3"));
+    }
+
+    [Fact]
+    public void TheEndOfAnEpisodeLeadsToTheNextOneOrTheEndOfTheGame()
+    {
+        PlayerRun p = WithSave("EndEpisode");
+        Assert.Contains("To Be Continued: TO BE CONTINUED IN / EPISODE 2!", p.last);
+        Assert.Contains("Title Card Image: image title_card2", p.last);
+        Assert.Contains("== Game", p.Do("press Title Card"));
+        Assert.Contains("<baseURL>episode2</baseURL>", p.File("0_autosave.xml"));
+        Assert.Contains("<currentEpisode>episode2</currentEpisode>", p.File("0_autosave.xml"));
+
+        PlayerRun last = WithSave("EndEpisode", "episode9");
+        Assert.DoesNotContain("Web Page", last.last);
+        Assert.Contains("Web Page: (button)", last.Do("press Title Card"));
+        Assert.Contains("open url: https://example.org/", last.Do("press Web Page"));
+    }
+
+    [Fact]
+    public void TheAndroidStartAsksForStorageFetchesTheExpansionFileThenShowsTheMenu()
+    {
+        PlayerRun p = new PlayerRun("OBBDownloader");
+        Assert.Contains("Allow Storage: (button)", p.last);
+        Assert.DoesNotContain("== MainMenu", p.Do("wait 2"));
+        string flow = p.Do("press Allow Storage") + p.Do("wait 1");
+        Assert.True(File.Exists(Path.Combine(p.data, "obb", "main.1.obb")));
+        Assert.Contains("OBB downloading should be complete", flow);
+        Assert.Contains("Creating app global", flow);
+        Assert.Contains("== Character", flow);
+    }
+
+    [Fact]
+    public void ButtonsClickAndEverySoundMutesFadesAndComesBack()
+    {
+        PlayerRun p = WithSave("MainMenu");
+        Assert.Contains("Music: plays theme at volume 0.97", p.last);
+        Assert.Contains("SFX: plays click once", p.Do("press New Game"));
+        p.Do("press Back", "press Continue");
+        Assert.Contains("Music Crossfade: plays neutral at volume 1.00", p.Do("wait 1"));
+        string muted = p.Do("press Options", "press Mute");
+        Assert.Contains("Music Crossfade: plays neutral at volume 0.00", muted);
+        Assert.Contains("<mute>True</mute>", p.File("settings.xml"));
+        Assert.Contains("Music Crossfade: plays neutral at volume 1.00", p.Do("press Mute"));
+    }
+
+    [Fact]
+    public void TheWindowSizeIsSetOnce()
+    {
+        PlayerRun p = WithSave("MainMenu");
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(p.last, "Screen resolution set to 1280x720 windowed"));
+        Assert.DoesNotContain("Screen resolution", p.Do("press Options", "press Main Menu"));
+    }
+}
