@@ -173,4 +173,49 @@ public class RuleTests
         Assert.Null(parser.currentNode);
         Assert.Throws<NullReferenceException>(() => parser.GetNextTag());
     }
+
+    [Fact]
+    public void UnlocksFollowTheBundleAndEachEpisodesFlag()
+    {
+        FreshData();
+        AppSettings.Reset();
+        Assert.True(IAPUtils.GetUnlockStatusForEpisodeNumber(9));
+        Assert.False(IAPUtils.GetUnlockStatusForEpisodeNumber(10));
+        Assert.False(IAPUtils.GetUnlockStatusForEpisode("chapterThreeUnlocked"));
+        Assert.True(IAPUtils.GetUnlockStatusForEpisode("bonusChapter1Unlocked"));
+        IAPUtils.SetUnlockStatusForEpisode("chapterTwoDiscountedUnlocked", true);
+        Assert.True(AppSettings.EpisodeTwoUnlocked);
+        Assert.True(IAPUtils.GetUnlockStatusForEpisode("chapterTwoUnlocked"));
+        IAPUtils.SetUnlockStatusForEpisode("bundleUnlocked", true);
+        Assert.True(IAPUtils.GetUnlockStatusForEpisodeNumber(10));
+        Assert.Contains("<bundleUnlocked>True</bundleUnlocked>", File.ReadAllText(Application.persistentDataPath + "/settings.xml"));
+    }
+
+    [Fact]
+    public void AnEpisodeIsPlayableOnceThePriorOneIsSavedAndComplete()
+    {
+        FreshData();
+        AppSettings.Reset();
+        SaveFile.EraseSaveSlot(0);
+        Assert.True(SaveFile.IsEpisodePlayable(1));
+        SaveFile.BaseURL = "episode2";
+        Assert.False(SaveFile.IsEpisodePlayable(3));
+        SaveFile.LogCurrentEpisodeCompleted();
+        Assert.Equal("True", SaveFile.variables["completedEpisode2"]);
+        Assert.True(SaveFile.IsEpisodePlayable(3));
+        Assert.False(SaveFile.IsEpisodePlayable(4));
+    }
+
+    [Fact]
+    public void PronounsNamesAndStringIds()
+    {
+        Assert.Equal("Them", PronounUtils.ReplaceHerHimThem(Pronouns.THEY, true));
+        Assert.Equal("hers", PronounUtils.ReplaceHersHisTheirs(Pronouns.SHE, false));
+        Assert.Equal("He", PronounUtils.ReplaceSheHeThey(Pronouns.HE, true));
+        Assert.Equal("unknown", PronounUtils.ReplaceSheHeThey("unknown", true));
+        Assert.Equal("Dont go", StringLocalizer.GetStringIDFromEnglishText("Don't [go]\""));
+        Assert.Equal("Hi there", StringLocalizer.GetString("Hi there"));
+        Assert.Equal("Mary Jane", SharedUtils.CapitalizeName("mary jane"));
+        Assert.Equal("Hello", SharedUtils.CapitalizeWord("hELLO"));
+    }
 }
