@@ -75,6 +75,7 @@ public class GameController : MonoBehaviour
     {
         InitScene();
         InitParser();
+        SharedUI.HideSpeaker(this);
         LoadSavedGame();
         LoadStoryFile();
     }
@@ -168,9 +169,6 @@ public class GameController : MonoBehaviour
             DebugSettings.SkipUntilNewFile = false;
 
 
-        SharedUI.HideSpeaker(this);
-        HideDialogue();
-
         string file = SaveFile.BaseURL + "/" + SaveFile.Filename;
         _parser.LoadFile(file);
         _parser.GoToNode(SaveFile.PositionInFile);
@@ -199,6 +197,8 @@ public class GameController : MonoBehaviour
 
             SaveFile.Filename = in_position;
             SaveFile.PositionInFile = "0"; 
+            SharedUI.HideSpeaker(this);
+            HideDialogue();
             LoadStoryFile();
         }
     }

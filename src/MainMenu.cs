@@ -56,6 +56,7 @@ public class MainMenu : SceneBase {
     public void GoToTestScripts() {
         SaveFile.BaseURL = "graphics";
         SaveFile.Filename = "dx_main";
+        SaveFile.PositionInFile = "0";
         AppGlobal.instance.PlayAudio("none");
         SceneManager.LoadScene("Game");
     }

@@ -228,6 +228,21 @@ public class StoreVideoAndEndJobTests
     }
 
     [Fact]
+    public void EndChapterLogsTheEpisodeCompleteResetsItStopsTheMusicAndShowsTheEnd()
+    {
+        PlayerRun p = new PlayerRun("MainMenu", null, Saved.Settings(), Saved.Slot(in_file: "sc_day1_openlocker", in_music: "tense"));
+        Assert.Contains("plays tense at volume 1.00", p.Do("press Continue", "wait 1"));
+        string end = p.Do("click", "click", "click");
+        Assert.Contains("== EndEpisode", end);
+        Assert.Contains("plays tense at volume 0.00", p.Do("wait 1"));
+        string save = p.File("0_autosave.xml");
+        Assert.Contains("completedEpisode1,True", save);
+        Assert.Contains("<filename>sc_day1_morningroom</filename>", save);
+        Assert.Contains("<currentMusic>none</currentMusic>", save);
+        Assert.Contains("<background>backgrounds/bedroom_night</background>", save);
+    }
+
+    [Fact]
     public void TheEndOfAnEpisodeLeadsToTheNextOneOrTheEndOfTheGame()
     {
         PlayerRun p = WithSave("EndEpisode");
