@@ -9,9 +9,6 @@ namespace ChartboostSDK
     public enum CBImpressionError
     {
         Internal = 0,
-        InternetUnavailable = 1,
-        TooManyConnections = 2,
-        NoAdFound = 6,
     }
 
     public sealed class CBLocation

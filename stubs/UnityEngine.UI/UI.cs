@@ -21,11 +21,6 @@ namespace UnityEngine.Events
             _listeners.Add(in_call);
         }
 
-        public void RemoveListener(UnityAction in_call)
-        {
-            _listeners.Remove(in_call);
-        }
-
         public void RemoveAllListeners()
         {
             _listeners.Clear();

@@ -28,10 +28,7 @@ namespace UnityEngine
         /// <summary>Set by the player's Main or a test: called for each Debug line.</summary>
         public static Action<string> log = Console.WriteLine;
 
-        /// <summary>Frames run so far.</summary>
-        public static int frameCount { get; private set; }
-
-        /// <summary>Registers a scene builder; it returns the scene's root objects' parent or one root.</summary>
+        /// <summary>Registers a scene builder: it makes the scene's objects.</summary>
         public static void RegisterScene(string in_name, Func<GameObject> in_builder)
         {
             SCENES[in_name] = in_builder;
@@ -383,7 +380,6 @@ namespace UnityEngine
         /// <summary>One frame of 1/30 s: scene load, Start, Update, coroutines, tweens, OnGUI, destroys.</summary>
         public static void Step()
         {
-            frameCount++;
             Time.time += FRAME_SECONDS;
             if (_pendingScene != null)
             {

@@ -41,7 +41,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            string key = in_type.Name + ":" + file;
+            string key = (typeof(Texture).IsAssignableFrom(in_type) ? "Texture" : in_type.Name) + ":" + file;
             if (!ASSETS.TryGetValue(key, out Object asset))
             {
                 asset = ReadAsset(file, in_type);

@@ -11,11 +11,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-
-        public static float deltaTime
-        {
-            get { return Engine.FRAME_SECONDS; }
-        }
     }
 
     public enum KeyCode
@@ -116,11 +111,6 @@ namespace UnityEngine
         public static void Log(object in_message)
         {
             Engine.log("log: " + in_message);
-        }
-
-        public static void LogWarning(object in_message)
-        {
-            Engine.log("log: warning: " + in_message);
         }
 
         public static void LogError(object in_message)

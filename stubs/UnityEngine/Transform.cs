@@ -25,16 +25,6 @@ namespace UnityEngine
             get { return _parent == null ? this : _parent.root; }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int in_index)
-        {
-            return children[in_index];
-        }
-
         public void SetParent(Transform in_parent)
         {
             SetParent(in_parent, true);
@@ -61,11 +51,6 @@ namespace UnityEngine
             }
             _parent.children.Remove(this);
             _parent.children.Insert(Mathf.Clamp(in_index, 0, _parent.children.Count), this);
-        }
-
-        public int GetSiblingIndex()
-        {
-            return _parent == null ? 0 : _parent.children.IndexOf(this);
         }
 
         /// <summary>
