@@ -19,9 +19,9 @@ public sealed class PlayerRun
     public string last { get; private set; }
 
     /// <summary>Starts the player on a scene; in_files are written to the data folder first.</summary>
-    public PlayerRun(string in_scene = "MainMenu", string in_data = null, params (string name, string text)[] in_files)
+    public PlayerRun(string in_scene, params (string name, string text)[] in_files)
     {
-        data = in_data ?? Directory.CreateTempSubdirectory("player-test-").FullName;
+        data = Directory.CreateTempSubdirectory("player-test-").FullName;
         foreach ((string name, string text) in in_files)
         {
             System.IO.File.WriteAllText(Path.Combine(data, name), text);
@@ -48,12 +48,6 @@ public sealed class PlayerRun
             Take();
         }
         return last;
-    }
-
-    /// <summary>The screen as it is now, without letting time pass.</summary>
-    public string Screen()
-    {
-        return (string)_session.GetType().GetMethod("Screen").Invoke(_session, null);
     }
 
     public bool ended
@@ -88,14 +82,6 @@ public sealed class PlayerRun
         return Type(in_type).GetMethod(in_method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, in_args);
     }
 
-    public object Get(string in_type, string in_member)
-    {
-        Type type = Type(in_type);
-        const BindingFlags STATIC = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
-        PropertyInfo property = type.GetProperty(in_member, STATIC);
-        return property != null ? property.GetValue(null) : type.GetField(in_member, STATIC).GetValue(null);
-    }
-
     /// <summary>A member of the first active component of that type, e.g. a scroll position.</summary>
     public object Member(string in_type, string in_member)
     {
@@ -123,9 +109,9 @@ public sealed class PlayerRun
 /// <summary>Data folder files for a game saved in slot 0.</summary>
 public static class Saved
 {
-    public static (string, string) Settings(string in_version = "2017.11.29-pm", int in_slot = 0)
+    public static (string, string) Settings()
     {
-        return ("settings.xml", "<settings><dataVersion>" + in_version + "</dataVersion><mute>False</mute><currentSaveSlot>" + in_slot + "</currentSaveSlot></settings>");
+        return ("settings.xml", "<settings><dataVersion>2017.11.29-pm</dataVersion><mute>False</mute><currentSaveSlot>0</currentSaveSlot></settings>");
     }
 
     public static (string, string) Slot(int in_slot = 0, string in_episode = "episode1", string in_file = "sc_day1_morningroom", string in_position = "0",

@@ -11,7 +11,7 @@ public class MenuJobTests
         files[0] = Saved.Settings();
         files[1] = Saved.Slot();
         in_more.CopyTo(files, 2);
-        return new PlayerRun(in_scene, null, files);
+        return new PlayerRun(in_scene, files);
     }
 
     [Fact]
@@ -29,7 +29,7 @@ public class MenuJobTests
     [Fact]
     public void AFirstStartGoesToCharacterOnceAndWritesDefaultSettings()
     {
-        PlayerRun p = new PlayerRun("MainMenu", null, ("0_autosave.xml", "<autosave/>"));
+        PlayerRun p = new PlayerRun("MainMenu", ("0_autosave.xml", "<autosave/>"));
         Assert.Contains("== Character", p.last);
         Assert.Contains("<dataVersion>2017.11.29-pm</dataVersion>", p.File("settings.xml"));
         Assert.Null(p.File("0_autosave.xml"));
@@ -102,7 +102,7 @@ public class SlotOptionAndEpisodeJobTests
         (string, string)[] files = new (string, string)[in_files.Length + 1];
         files[0] = Saved.Settings();
         in_files.CopyTo(files, 1);
-        return new PlayerRun(in_scene, null, files);
+        return new PlayerRun(in_scene, files);
     }
 
     [Fact]
@@ -190,7 +190,7 @@ public class StoreVideoAndEndJobTests
 {
     static PlayerRun WithSave(string in_scene, string in_episode = "episode1")
     {
-        return new PlayerRun(in_scene, null, Saved.Settings(), Saved.Slot(in_episode: in_episode));
+        return new PlayerRun(in_scene, Saved.Settings(), Saved.Slot(in_episode: in_episode));
     }
 
     [Fact]
@@ -230,7 +230,7 @@ public class StoreVideoAndEndJobTests
     [Fact]
     public void EndChapterLogsTheEpisodeCompleteResetsItStopsTheMusicAndShowsTheEnd()
     {
-        PlayerRun p = new PlayerRun("MainMenu", null, Saved.Settings(), Saved.Slot(in_file: "sc_day1_openlocker", in_music: "tense"));
+        PlayerRun p = new PlayerRun("MainMenu", Saved.Settings(), Saved.Slot(in_file: "sc_day1_openlocker", in_music: "tense"));
         Assert.Contains("plays tense at volume 1.00", p.Do("press Continue", "wait 1"));
         string end = p.Do("click", "click", "click");
         Assert.Contains("== EndEpisode", end);

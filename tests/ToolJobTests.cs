@@ -8,7 +8,7 @@ public class ToolJobTests
 {
     static PlayerRun Game()
     {
-        return new PlayerRun("Game", null, Saved.Settings(), Saved.Slot());
+        return new PlayerRun("Game", Saved.Settings(), Saved.Slot());
     }
 
     [Fact]
