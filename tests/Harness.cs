@@ -109,6 +109,16 @@ public sealed class PlayerRun
 /// <summary>Data folder files for a game saved in slot 0.</summary>
 public static class Saved
 {
+    /// <summary>The player on a scene, with settings and the given slots (by default one in slot 0).</summary>
+    public static PlayerRun Game(string in_scene, params (string, string)[] in_slots)
+    {
+        (string, string)[] files = new (string, string)[Math.Max(in_slots.Length, 1) + 1];
+        files[0] = Settings();
+        files[1] = Slot();
+        in_slots.CopyTo(files, 1);
+        return new PlayerRun(in_scene, files);
+    }
+
     public static (string, string) Settings()
     {
         return ("settings.xml", "<settings><dataVersion>2017.11.29-pm</dataVersion><mute>False</mute><currentSaveSlot>0</currentSaveSlot></settings>");

@@ -5,19 +5,10 @@ using Xunit;
 
 public class MenuJobTests
 {
-    static PlayerRun WithSave(string in_scene = "MainMenu", params (string, string)[] in_more)
-    {
-        (string, string)[] files = new (string, string)[in_more.Length + 2];
-        files[0] = Saved.Settings();
-        files[1] = Saved.Slot();
-        in_more.CopyTo(files, 2);
-        return new PlayerRun(in_scene, files);
-    }
-
     [Fact]
     public void StartLoadsTheSettingsTheSlotTheStoreAndVideosThenPlaysTheTheme()
     {
-        PlayerRun p = WithSave();
+        PlayerRun p = Saved.Game("MainMenu");
         Assert.Contains("currentSaveSlot: 0", p.last);
         Assert.Contains("[IAPManager] Init complete", p.last);
         Assert.Contains("InitAds()", p.last);
@@ -41,7 +32,7 @@ public class MenuJobTests
     [Fact]
     public void ContinueResumesTheSavedGameWithItsMusic()
     {
-        PlayerRun p = WithSave();
+        PlayerRun p = Saved.Game("MainMenu");
         string game = p.Do("press Continue");
         Assert.Contains("== Game", game);
         Assert.Contains("plays neutral", p.Do("wait 1"));
@@ -63,7 +54,7 @@ public class MenuJobTests
     [Fact]
     public void ANewGameTakesASlotAndStartsEpisodeOneAsTheCharacter()
     {
-        PlayerRun p = WithSave("Character");
+        PlayerRun p = Saved.Game("Character");
         p.Do("type Name Entry = Bo", "press Look Male", "press Go By He", "press Next");
         Assert.Contains("Next: (button, disabled)", p.last);
         string asked = p.Do("press Slot 1");
@@ -82,7 +73,7 @@ public class MenuJobTests
     [Fact]
     public void LanguageQuitAndEscapeOnEachScreen()
     {
-        PlayerRun p = WithSave();
+        PlayerRun p = Saved.Game("MainMenu");
         p.Do("press English", "press Chinese");
         Assert.DoesNotContain("error", p.last);
         p.Do("key escape");
@@ -90,25 +81,17 @@ public class MenuJobTests
         foreach ((string from, string to) in new[] { ("Character", "MainMenu"), ("SelectSaveSlot", "Character"), ("SaveSlots", "Game"),
             ("Options", "Game"), ("Episodes", "MainMenu"), ("EndEpisode", "Episodes"), ("Game", "Options") })
         {
-            Assert.Contains("== " + to + " ", WithSave(from).Do("key escape"));
+            Assert.Contains("== " + to + " ", Saved.Game(from).Do("key escape"));
         }
     }
 }
 
 public class SlotOptionAndEpisodeJobTests
 {
-    static PlayerRun WithSave(string in_scene, params (string, string)[] in_files)
-    {
-        (string, string)[] files = new (string, string)[in_files.Length + 1];
-        files[0] = Saved.Settings();
-        in_files.CopyTo(files, 1);
-        return new PlayerRun(in_scene, files);
-    }
-
     [Fact]
     public void SaveSlotsSaveAskBeforeOverwritingAndLoad()
     {
-        PlayerRun p = WithSave("SaveSlots", Saved.Slot(in_position: "5"));
+        PlayerRun p = Saved.Game("SaveSlots", Saved.Slot(in_position: "5"));
         Assert.Contains("Slot 2 Episode: Save Story", p.last);
         string saved = p.Do("press Save 2");
         Assert.Contains("Alert Message: Saved!", saved);
@@ -125,7 +108,7 @@ public class SlotOptionAndEpisodeJobTests
     [Fact]
     public void LoadAutosaveAsksThenPlays()
     {
-        PlayerRun p = WithSave("SaveSlots", Saved.Slot());
+        PlayerRun p = Saved.Game("SaveSlots", Saved.Slot());
         Assert.Contains("Autosave Name: Ann's Story", p.last);
         Assert.Contains("Option Message: Load the last autosave", p.Do("press Load Autosave"));
         Assert.Contains("== Game", p.Do("press Option 1"));
@@ -134,7 +117,7 @@ public class SlotOptionAndEpisodeJobTests
     [Fact]
     public void ErasingTheCurrentSlotMovesToAnotherOrToCharacter()
     {
-        PlayerRun p = WithSave("SaveSlots", Saved.Slot(), Saved.Slot(2, in_name: "Cy"));
+        PlayerRun p = Saved.Game("SaveSlots", Saved.Slot(), Saved.Slot(2, in_name: "Cy"));
         p.Do("press Erase 1", "press Option 1");
         Assert.Contains("Slot 1 Episode: Save Story", p.last);
         Assert.Contains("<currentSaveSlot>2</currentSaveSlot>", p.File("settings.xml"));
@@ -146,7 +129,7 @@ public class SlotOptionAndEpisodeJobTests
     [Fact]
     public void OptionsRestartTheEpisodeSwapTabsAndScrollTheCredits()
     {
-        PlayerRun p = WithSave("Options", Saved.Slot(in_position: "5", in_file: "sc_day1_openlocker"));
+        PlayerRun p = Saved.Game("Options", Saved.Slot(in_position: "5", in_file: "sc_day1_openlocker"));
         Assert.Contains("Option Message: Are you sure you want / to restart this episode?", p.Do("press Restart Episode"));
         Assert.Contains("== MainMenu", p.Do("press Option 1"));
         Assert.Contains("<positionInFile>0</positionInFile>", p.File("0_autosave.xml"));
@@ -165,7 +148,7 @@ public class SlotOptionAndEpisodeJobTests
     [Fact]
     public void EpisodesPreviewLockPlayAndTheDefaultList()
     {
-        PlayerRun p = WithSave("Episodes", Saved.Slot());
+        PlayerRun p = Saved.Game("Episodes", Saved.Slot());
         Assert.Contains("Preview Description: Welcome to Weasel Heights.", p.last);
         Assert.Contains("Preview Background: image locker_opened", p.last);
         Assert.Contains("Hero Unit", p.last);
@@ -175,11 +158,11 @@ public class SlotOptionAndEpisodeJobTests
         Assert.Contains("Lock Text", locked);
         Assert.Contains("Play is not interactable", p.Do("press Play"));
 
-        PlayerRun special = WithSave("Episodes", Saved.Slot(in_episode: "episode9", in_file: "d1_00_variables"));
+        PlayerRun special = Saved.Game("Episodes", Saved.Slot(in_episode: "episode9", in_file: "d1_00_variables"));
         Assert.Contains("Episode 9: (button)", special.last);
         Assert.DoesNotContain("Episode 1: (button)", special.last);
 
-        PlayerRun done = WithSave("Episodes", Saved.Slot(in_episode: "episode2", in_file: "d1_00_variables", in_variables: "completedEpisode2,True"));
+        PlayerRun done = Saved.Game("Episodes", Saved.Slot(in_episode: "episode2", in_file: "d1_00_variables", in_variables: "completedEpisode2,True"));
         Assert.Contains("== Game", done.Do("press Episode 3", "press Play"));
         Assert.Contains("<filename>d1_00_variables</filename>", done.File("0_autosave.xml"));
         Assert.Contains("<currentEpisode>episode3</currentEpisode>", done.File("0_autosave.xml"));
@@ -188,15 +171,10 @@ public class SlotOptionAndEpisodeJobTests
 
 public class StoreVideoAndEndJobTests
 {
-    static PlayerRun WithSave(string in_scene, string in_episode = "episode1")
-    {
-        return new PlayerRun(in_scene, Saved.Settings(), Saved.Slot(in_episode: in_episode));
-    }
-
     [Fact]
     public void TheStoreAnswersEveryPurchaseUnpaidAndOnlyATestCanPay()
     {
-        PlayerRun p = WithSave("Episodes");
+        PlayerRun p = Saved.Game("Episodes");
         Assert.Contains("Option Message: S A V E ! / Purchase LongStory / All Episode Bundle ?", p.Do("press Bundle"));
         Assert.Contains("Alert Message: Unable to complete purchase / Error: PaymentDeclined", p.Do("press Option 1"));
         Assert.Contains("Option Message: S A V E  50 %", p.Do("press Alert Button", "press Sale"));
@@ -212,7 +190,7 @@ public class StoreVideoAndEndJobTests
     [Fact]
     public void ARewardedVideoOffersTheDiscountedChapterThroughTheStore()
     {
-        PlayerRun p = WithSave("MainMenu");
+        PlayerRun p = Saved.Game("MainMenu");
         string shown = p.Do("press Watch Video");
         Assert.Contains("(a rewarded video plays", shown);
         Assert.Contains("== Episodes", shown);
@@ -223,14 +201,14 @@ public class StoreVideoAndEndJobTests
         Assert.DoesNotContain("Sale: (button)", after);
         Assert.Contains("Preview Description: While trying to solve the mystery of Em", after);
 
-        PlayerRun episodes = WithSave("Episodes");
+        PlayerRun episodes = Saved.Game("Episodes");
         Assert.Contains("Alert Message: Unable to complete purchase", episodes.Do("press Watch Video", "wait 3"));
     }
 
     [Fact]
     public void EndChapterLogsTheEpisodeCompleteResetsItStopsTheMusicAndShowsTheEnd()
     {
-        PlayerRun p = new PlayerRun("MainMenu", Saved.Settings(), Saved.Slot(in_file: "sc_day1_openlocker", in_music: "tense"));
+        PlayerRun p = Saved.Game("MainMenu", Saved.Slot(in_file: "sc_day1_openlocker", in_music: "tense"));
         Assert.Contains("plays tense at volume 1.00", p.Do("press Continue", "wait 1"));
         string end = p.Do("click", "click", "click");
         Assert.Contains("== EndEpisode", end);
@@ -245,14 +223,14 @@ public class StoreVideoAndEndJobTests
     [Fact]
     public void TheEndOfAnEpisodeLeadsToTheNextOneOrTheEndOfTheGame()
     {
-        PlayerRun p = WithSave("EndEpisode");
+        PlayerRun p = Saved.Game("EndEpisode");
         Assert.Contains("To Be Continued: TO BE CONTINUED IN / EPISODE 2!", p.last);
         Assert.Contains("Title Card Image: image title_card2", p.last);
         Assert.Contains("== Game", p.Do("press Title Card"));
         Assert.Contains("<baseURL>episode2</baseURL>", p.File("0_autosave.xml"));
         Assert.Contains("<currentEpisode>episode2</currentEpisode>", p.File("0_autosave.xml"));
 
-        PlayerRun last = WithSave("EndEpisode", "episode9");
+        PlayerRun last = Saved.Game("EndEpisode", Saved.Slot(in_episode: "episode9"));
         Assert.DoesNotContain("Web Page", last.last);
         Assert.Contains("Web Page: (button)", last.Do("press Title Card"));
         Assert.Contains("open url: https://example.org/", last.Do("press Web Page"));
@@ -274,7 +252,7 @@ public class StoreVideoAndEndJobTests
     [Fact]
     public void ButtonsClickAndEverySoundMutesFadesAndComesBack()
     {
-        PlayerRun p = WithSave("MainMenu");
+        PlayerRun p = Saved.Game("MainMenu");
         Assert.Contains("Music: plays theme at volume 0.97", p.last);
         Assert.Contains("SFX: plays click once", p.Do("press New Game"));
         p.Do("press Back", "press Continue");
@@ -288,7 +266,7 @@ public class StoreVideoAndEndJobTests
     [Fact]
     public void TheWindowSizeIsSetOnce()
     {
-        PlayerRun p = WithSave("MainMenu");
+        PlayerRun p = Saved.Game("MainMenu");
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(p.last, "Screen resolution set to 1280x720 windowed"));
         Assert.DoesNotContain("Screen resolution", p.Do("press Options", "press Main Menu"));
     }

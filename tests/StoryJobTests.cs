@@ -16,7 +16,7 @@ public class StoryJobTests
         (string name, string text) slot = Saved.Slot(in_episode: "graphics", in_file: in_file, in_position: in_position, in_extra: in_extra,
             in_variables: in_variables, in_name: in_name);
         slot.text = slot.text.Replace("<gender>male", "<gender>" + in_gender).Replace("<displayMode>normal", "<displayMode>" + in_mode);
-        return new PlayerRun(in_scene, Saved.Settings(), slot);
+        return Saved.Game(in_scene, slot);
     }
 
     static string Clicks(PlayerRun in_run, int in_count)
@@ -67,7 +67,7 @@ public class StoryJobTests
     [Fact]
     public void TestScriptsPlaysTheTourFromItsStart()
     {
-        PlayerRun p = new PlayerRun("MainMenu", Saved.Settings(), Saved.Slot());
+        PlayerRun p = Saved.Game("MainMenu", Saved.Slot());
         string game = p.Do("press Test Scripts");
         Assert.Contains("== Game", game);
         Assert.Contains("Background: image classroom", game);
@@ -154,7 +154,7 @@ public class StoryJobTests
     [Fact]
     public void MusicFadesInCrossfadesAndFadesOutAndAnEffectPlaysOnce()
     {
-        PlayerRun p = new PlayerRun("MainMenu", Saved.Settings(), Saved.Slot());
+        PlayerRun p = Saved.Game("MainMenu", Saved.Slot());
         Assert.Contains("Music: plays neutral at volume 0.97", p.Do("press Test Scripts"));
         Assert.Contains("Music: plays neutral at volume 1.00", Clicks(p, 1));
         Assert.Contains("SFX: plays school_bell at volume 1.00", Clicks(p, 4));

@@ -6,15 +6,10 @@ using Xunit;
 
 public class ToolJobTests
 {
-    static PlayerRun Game()
-    {
-        return new PlayerRun("Game", Saved.Settings(), Saved.Slot());
-    }
-
     [Fact]
     public void TheDebugToolOpensShowsItsFlagsAndEditsEveryStoryVariable()
     {
-        PlayerRun p = Game();
+        PlayerRun p = Saved.Game("Game");
         Assert.Contains("Other Display: Wake up, Ann!", p.last);
         string open = p.Do("press Debug");
         Assert.Contains("DEBUG TOOL OPEN", open);
@@ -44,7 +39,7 @@ public class ToolJobTests
     [Fact]
     public void TheScriptListLoadsAScriptAndTheToolClearsSavesAndSettings()
     {
-        PlayerRun p = Game();
+        PlayerRun p = Saved.Game("Game");
         string loaded = p.Do("press Debug", "press Debug Scripts Button(Clone)");
         Assert.Contains("== Game", loaded);
         Assert.DoesNotContain("DEBUG TOOL OPEN", loaded);
@@ -61,7 +56,7 @@ public class ToolJobTests
     [Fact]
     public void ExportScriptsCopiesEveryListedScript()
     {
-        PlayerRun p = Game();
+        PlayerRun p = Saved.Game("Game");
         string documents = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify);
         DateTime before = DateTime.Now.AddSeconds(-1);
         p.Do("press Debug", "press Export Scripts");
@@ -88,7 +83,7 @@ public class ToolJobTests
     [Fact]
     public void TheExtractorsWriteTheTextsAndVariablesOfAChosenFolder()
     {
-        PlayerRun p = Game();
+        PlayerRun p = Saved.Game("Game");
         p.Do("press Debug", "choose Chapter = episode1", "press Extract Strings", "choose Episode = graphics", "press Extract Variables");
         string strings = p.File("episode1_strings.txt");
         Assert.Contains("FILE: sc_day1_morningroom", strings);
@@ -104,7 +99,7 @@ public class ToolJobTests
     [Fact]
     public void DraggingRoundTheQuartersShowsTheCommandOverlay()
     {
-        PlayerRun p = Game();
+        PlayerRun p = Saved.Game("Game");
         const string ROUND = "300,600 1000,600 1000,200 300,200 ";
         Assert.DoesNotContain("gui:", p.Do("drag " + ROUND + ROUND));
         string shown = p.Do("drag " + ROUND + ROUND + ROUND);
@@ -116,7 +111,7 @@ public class ToolJobTests
     [Fact]
     public void WhenTheDemoTimeIsUpTheSavesAreErasedAndTheGameEnds()
     {
-        PlayerRun p = Game();
+        PlayerRun p = Saved.Game("Game");
         p.Call("DemoTimer", "StartDemoTimer", 0);
         Assert.Null(p.File("0_autosave.xml"));
         string ended = p.Do("click");
