@@ -13,6 +13,10 @@ public class GameMenu : SceneBase {
         DemoTimer.DemoTimeUp += EndDemo;
     }
 
+    void OnDestroy () {
+        DemoTimer.DemoTimeUp -= EndDemo;
+    }
+
     private void EndDemo() {
         game.allowClickToAdvance = false;
         AlertBox.Show( END_DEMO_MESSAGE, () => { GoToMainMenu(); }, "OK" );

@@ -83,6 +83,22 @@ public class StoryJobTests
     }
 
     [Fact]
+    public void TheTourEndsOnItsLastLineAndContinueResumesIt()
+    {
+        PlayerRun p = Tour("dx_second", "3", in_scene: "MainMenu");
+        p.Do("press Continue");
+        Assert.Contains("Thought Display: That was the whole tour.", p.Do("click", "wait 3"));
+        string end = Clicks(p, 2);
+        Assert.Contains("== Game", end);
+        Assert.Contains("Thought Display: That was the whole tour.", end);
+        p.Do("press Home");
+        Assert.Equal("dx_second", Episode(p, "filename"));
+        string resumed = p.Do("press Continue");
+        Assert.Contains("Other Display: Okay, talk soon!", resumed);
+        Assert.DoesNotContain("Alert", resumed);
+    }
+
+    [Fact]
     public void TextIsTypedOutInBubblesWithTheNameAndPronounsFilledIn()
     {
         string name = string.Concat(Enumerable.Repeat("Ann", 70));
@@ -92,7 +108,7 @@ public class StoryJobTests
         Assert.Contains("Other Display: Hi, " + name + "!", Clicks(p, 1));
         Assert.Contains("Other Display: This is the tag tour.", Clicks(p, 1));
         Assert.Contains("Other Display: Abby, say hi to them!", Clicks(p, 1));
-        Assert.Contains("Other Display: I hear they is new here.", Clicks(p, 1));
+        Assert.Contains("Other Display: I hear they just moved here.", Clicks(p, 1));
         Assert.Contains("Other Display: Theirs is the desk by mine.", Clicks(p, 1));
     }
 

@@ -111,11 +111,13 @@ public class ToolJobTests
     [Fact]
     public void WhenTheDemoTimeIsUpTheSavesAreErasedAndTheGameEnds()
     {
+        // The Game scene is entered twice before the time is up, and the end shows one alert.
         PlayerRun p = Saved.Game("Game");
+        p.Do("press Home", "press Continue");
         p.Call("DemoTimer", "StartDemoTimer", 0);
         Assert.Null(p.File("0_autosave.xml"));
         string ended = p.Do("click");
-        Assert.Contains("Alert Message: Thank you for visiting us!", ended);
+        Assert.Single(ended.Split('\n'), line => line.Contains("Alert Message: Thank you for visiting us!"));
         Assert.Contains("Other Display: Wake up, Ann!", ended);
         Assert.Contains("== Character", p.Do("press Alert Button"));
     }
