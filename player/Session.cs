@@ -124,23 +124,14 @@ public class Session
         }
     }
 
-    /// <summary>The newest active object of that name.</summary>
-    GameObject Named(string in_name)
+    /// <summary>The newest active object of that name, or else (when asked) the newest button whose label shows it.</summary>
+    GameObject Named(string in_name, bool in_orLabel = false)
     {
-        List<GameObject> roots = Engine.Roots();
-        GameObject found = null;
-        int newest = -1;
-        foreach (GameObject root in roots)
+        GameObject found = Newest(go => go.name == in_name);
+        if (found == null && in_orLabel)
         {
-            Visit(root.transform, 0, (go, depth) =>
-            {
-                int order = go.GetInstanceID();
-                if (go.name == in_name && order > newest)
-                {
-                    found = go;
-                    newest = order;
-                }
-            });
+            found = Newest(go => go.GetComponent<Button>() != null && go.GetComponentInChildren<Text>() != null
+                && Plain(go.GetComponentInChildren<Text>().text) == in_name);
         }
         if (found == null)
         {
@@ -149,9 +140,28 @@ public class Session
         return found;
     }
 
+    static GameObject Newest(Func<GameObject, bool> in_match)
+    {
+        GameObject found = null;
+        int newest = -1;
+        foreach (GameObject root in Engine.Roots())
+        {
+            Visit(root.transform, 0, (go, depth) =>
+            {
+                int order = go.GetInstanceID();
+                if (in_match(go) && order > newest)
+                {
+                    found = go;
+                    newest = order;
+                }
+            });
+        }
+        return found;
+    }
+
     void Press(string in_name)
     {
-        GameObject target = Named(in_name);
+        GameObject target = Named(in_name, true);
         if (target == null)
         {
             return;

@@ -82,21 +82,15 @@ public static class Ui
         }
     }
 
-    public static RawImage Image(string in_name, Transform in_parent, string in_texture = null)
+    public static RawImage Image(string in_name, Transform in_parent)
     {
-        RawImage image = Add<RawImage>(in_name, in_parent);
-        if (in_texture != null)
-        {
-            image.texture = Resources.Load<Texture>(in_texture);
-        }
-        return image;
+        return Add<RawImage>(in_name, in_parent);
     }
 
-    public static InputField Input(string in_name, Transform in_parent, string in_text = "")
+    public static InputField Input(string in_name, Transform in_parent)
     {
         InputField field = Add<InputField>(in_name, in_parent);
         field.textComponent = Label("Text", field.transform);
-        field.text = in_text;
         return field;
     }
 

@@ -73,8 +73,13 @@ public class MenuJobTests
     [Fact]
     public void LanguageQuitAndEscapeOnEachScreen()
     {
+        // A load keeps the "en" default, so the game's own setter gives the save another language.
         PlayerRun p = Saved.Game("MainMenu");
-        p.Do("press English", "press Chinese");
+        p.Call("SaveFile", "set_Language", "zh");
+        Assert.Contains("<language>zh</language>", p.File("0_autosave.xml"));
+        p.Do("press English");
+        Assert.Contains("<language>en</language>", p.File("0_autosave.xml"));
+        p.Do("press Chinese");
         Assert.DoesNotContain("error", p.last);
         p.Do("key escape");
         Assert.True(p.ended);

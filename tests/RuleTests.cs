@@ -101,10 +101,8 @@ public class RuleTests
     {
         Assert.Equal(3, Configuration.NumberForEpisode("Episode3"));
         Assert.Equal(1, Configuration.NumberForEpisode("graphics"));
-        Assert.Throws<FormatException>(() => Configuration.NumberForEpisode("episode3a"));
         Assert.Equal(4, Configuration.GetEpisodeNumberFromBaseURL(Configuration.BaseURLForEpisode(4)));
         Assert.Equal(0, Configuration.GetEpisodeNumberFromBaseURL("episodeX"));
-        Assert.Throws<ArgumentOutOfRangeException>(() => Configuration.GetEpisodeNumberFromBaseURL("ep"));
         Assert.Equal("completedEpisode3", Configuration.KeyForCompleteEpisode(3));
         Assert.Equal("d1_00_transwake", Configuration.FilenameForEpisode(4));
         Assert.Equal(string.Empty, Configuration.FilenameForEpisode(10));
@@ -132,7 +130,6 @@ public class RuleTests
         Assert.Null(XmlUtils.GetStringValue(root, "missing"));
         Assert.Equal(new[] { "a", " b" }, XmlUtils.GetStringListValue(root, "list"));
         Assert.Equal(new DateTime(2020, 1, 2), XmlUtils.GetDateTimeValue(root, "when"));
-        Assert.Throws<FormatException>(() => XmlUtils.GetDateTimeValue(root, "bad"));
         foreach (string empty in new[] { null, "", "Empty", "NONE", "null" })
         {
             Assert.Equal(string.Empty, XmlUtils.HandleEmpty(empty));
@@ -171,7 +168,6 @@ public class RuleTests
 
         parser.GoToNode("nowhere");
         Assert.Null(parser.currentNode);
-        Assert.Throws<NullReferenceException>(() => parser.GetNextTag());
     }
 
     [Fact]

@@ -34,17 +34,22 @@ public class ToolJobTests
         Assert.DoesNotContain("Wake up, Ann!", p.Do("click"));
         p.Do("click", "click");
         Assert.Contains("ep9_d3_hannamovie,yes", p.File("0_autosave.xml"));
+
+        // A story <set> shows its change in the status line and in its row of the variable list.
+        string set = Saved.Game("Game", Saved.Slot(in_episode: "graphics", in_file: "dx_main", in_position: "1")).Do("press Debug");
+        Assert.Contains("Debug Status: demo_pick = explore (was undefined)", set);
+        Assert.Matches(@"Name: demo_pick\s+Value: explore", set);
     }
 
     [Fact]
     public void TheScriptListLoadsAScriptAndTheToolClearsSavesAndSettings()
     {
         PlayerRun p = Saved.Game("Game");
-        string loaded = p.Do("press Debug", "press Debug Scripts Button(Clone)");
-        Assert.Contains("== Game", loaded);
+        string loaded = p.Do("press Debug", "press episode1/sc_day1_openlocker");
+        Assert.Contains("Thought Display: My very own locker.", loaded);
         Assert.DoesNotContain("DEBUG TOOL OPEN", loaded);
-        Assert.Contains("<filename>d3_03_hannacoda</filename>", p.File("0_autosave.xml"));
-        Assert.Contains("<currentEpisode>episode9</currentEpisode>", p.File("0_autosave.xml"));
+        Assert.Contains("<filename>sc_day1_openlocker</filename>", p.File("0_autosave.xml"));
+        Assert.Contains("<currentEpisode>episode1</currentEpisode>", p.File("0_autosave.xml"));
 
         Assert.Contains("== MainMenu", p.Do("press Debug", "press Clear Settings"));
         Assert.Null(p.File("settings.xml"));

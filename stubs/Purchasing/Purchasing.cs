@@ -14,13 +14,11 @@ namespace UnityEngine.Purchasing
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
     }
 
     public enum PurchaseProcessingResult
     {
         Complete,
-        Pending,
     }
 
     public enum PurchaseFailureReason
@@ -63,11 +61,9 @@ namespace UnityEngine.Purchasing
         public ProductDefinition(string in_id, ProductType in_type)
         {
             id = in_id;
-            type = in_type;
         }
 
         public string id { get; private set; }
-        public ProductType type { get; private set; }
         public bool enabled { get; private set; } = true;
     }
 
@@ -137,7 +133,6 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreListener
     {
-        void OnInitializeFailed(InitializationFailureReason in_error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs in_eventArgs);
         void OnPurchaseFailed(Product in_product, PurchaseFailureReason in_failure);
         void OnInitialized(IStoreController in_controller, IExtensionProvider in_extensions);

@@ -44,11 +44,6 @@ namespace UnityEngine.Events
             _listeners.Add(in_call);
         }
 
-        public void RemoveAllListeners()
-        {
-            _listeners.Clear();
-        }
-
         public void Invoke(T0 in_arg0)
         {
             foreach (UnityAction<T0> listener in _listeners.ToArray())

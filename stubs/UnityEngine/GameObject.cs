@@ -14,10 +14,6 @@ namespace UnityEngine
         internal readonly int order;
         bool _activeSelf = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string in_name)
         {
             name = in_name;

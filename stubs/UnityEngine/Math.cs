@@ -132,16 +132,10 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x;
-        public float y;
-        public float width;
         public float height;
 
         public Rect(float in_x, float in_y, float in_width, float in_height)
         {
-            x = in_x;
-            y = in_y;
-            width = in_width;
             height = in_height;
         }
     }

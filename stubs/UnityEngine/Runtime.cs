@@ -15,7 +15,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
     }
 
@@ -90,10 +89,10 @@ namespace UnityEngine
         public static string persistentDataPath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-player");
 
         /// <summary>The folder that holds the Resources folder.</summary>
-        public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
+        public static string dataPath { get; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
 
         /// <summary>Not Unity's: set once Quit has been called.</summary>
-        public static bool quitRequested { get; set; }
+        public static bool quitRequested { get; private set; }
 
         public static void Quit()
         {
@@ -143,7 +142,6 @@ namespace UnityEngine
     {
         WWW(string in_url)
         {
-            url = in_url;
             if (!in_url.StartsWith("file://", StringComparison.Ordinal))
             {
                 error = "only file:// addresses can be had here";
@@ -152,15 +150,9 @@ namespace UnityEngine
             {
                 error = "file not found";
             }
-            else
-            {
-                bytes = File.ReadAllBytes(in_url.Substring("file://".Length));
-            }
         }
 
-        public string url { get; private set; }
         public string error { get; private set; }
-        public byte[] bytes { get; private set; }
 
         public bool isDone
         {

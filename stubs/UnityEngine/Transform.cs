@@ -25,11 +25,6 @@ namespace UnityEngine
             get { return _parent == null ? this : _parent.root; }
         }
 
-        public void SetParent(Transform in_parent)
-        {
-            SetParent(in_parent, true);
-        }
-
         public void SetParent(Transform in_parent, bool in_worldPositionStays)
         {
             if (_parent != null)
