@@ -169,6 +169,8 @@ public class GameController : MonoBehaviour
             DebugSettings.SkipUntilNewFile = false;
 
 
+        HideDialogue();
+
         string file = SaveFile.BaseURL + "/" + SaveFile.Filename;
         _parser.LoadFile(file);
         _parser.GoToNode(SaveFile.PositionInFile);
@@ -198,7 +200,6 @@ public class GameController : MonoBehaviour
             SaveFile.Filename = in_position;
             SaveFile.PositionInFile = "0"; 
             SharedUI.HideSpeaker(this);
-            HideDialogue();
             LoadStoryFile();
         }
     }
