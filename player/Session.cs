@@ -130,8 +130,11 @@ public class Session
         GameObject found = Newest(go => go.name == in_name);
         if (found == null && in_orLabel)
         {
-            found = Newest(go => go.GetComponent<Button>() != null && go.GetComponentInChildren<Text>() != null
-                && Plain(go.GetComponentInChildren<Text>().text) == in_name);
+            found = Newest(go =>
+            {
+                Text label = go.GetComponentInChildren<Text>();
+                return go.GetComponent<Button>() != null && label != null && Plain(label.text) == in_name;
+            });
         }
         if (found == null)
         {

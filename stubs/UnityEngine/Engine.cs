@@ -312,7 +312,6 @@ namespace UnityEngine
                     in_coroutine.waitingFor = current as WWW;
                     return;
                 }
-                in_coroutine.done = true;
             });
             if (in_coroutine.stack.Count == 0)
             {
