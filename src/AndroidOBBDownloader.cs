@@ -109,7 +109,8 @@ public class AndroidOBBDownloader : MonoBehaviour {
         } else {
             string mainPath = GooglePlayDownloader.GetMainOBBPath(expPath);
             string patchPath = GooglePlayDownloader.GetPatchOBBPath(expPath);
-            if ( mainPath == null && patchPath == null &&        // Still waiting for OBB info, and...
+            if ( _loadExpansionFileNow &&                        // Loading started,
+                 mainPath == null && patchPath == null &&        // still waiting for OBB info, and...
                  Time.time > _loadStartedAt + 60 ) {             // Downloader does a quick timeout if no OBB info is available,
                                                                  // but give it a whole minute anyway
                 Debug.Log( "Error acquiring OBB path.");

@@ -32,7 +32,7 @@ public class AppGlobal : MonoBehaviour
 
 	/// <summary>
 	/// Only the first instance registers itself, survives scene loads and loads settings and saves,
-	/// but every copy still adds its own mute controller, IAP manager and ad component.
+	/// and adds the mute controller, IAP manager and ad component. Any later copy is destroyed.
 	/// </summary>
 	void Awake()
 	{
@@ -42,6 +42,11 @@ public class AppGlobal : MonoBehaviour
 			DontDestroyOnLoad(gameObject);
 			
 			InitApplication();
+		}
+		else
+		{
+			Destroy(gameObject);
+			return;
 		}
 		
 		InitSoundSystems();
@@ -91,6 +96,11 @@ public class AppGlobal : MonoBehaviour
 
 	void OnDestroy()
 	{
+		// A copy destroyed in Awake registered no sound sources.
+		if(instance != this)
+		{
+			return;
+		}
 		muteController.RemoveSoundSource(music);
 		muteController.RemoveSoundSource(sfx);
 		muteController.RemoveSoundSource(audioSourceForMusicCrossfading);
@@ -122,9 +132,11 @@ public class AppGlobal : MonoBehaviour
 		
 		in_name = in_name.ToLower();
 
-		// This runs before the SFX check, so in the Game scene a sound effect name also becomes
-		// the saved current music.
-		UpdateCurrentMusicInGameMode(in_name);
+		// A sound effect name never becomes the saved current music.
+		if( ! Configuration.IsSoundFileSFX(in_name))
+		{
+			UpdateCurrentMusicInGameMode(in_name);
+		}
 
 		if(Configuration.IsSoundFileSFX(in_name))
 		{

@@ -181,6 +181,8 @@ public class CheatMaster : MonoBehaviour
 
             line++;
         }
+
+        Destroy(tex);
     }
 
     public void AddCommand(string in_pattern, Action in_handler, string in_description)

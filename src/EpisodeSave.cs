@@ -62,8 +62,7 @@ public class EpisodeSave
 	{
 		baseURL = XmlUtils.GetStringValue(in_node, "baseURL");
 		filename = XmlUtils.GetStringValue(in_node, "filename");
-		// language is written on save but never read back, so it keeps its "en" default after a
-		// load.
+		language = XmlUtils.GetStringValue(in_node, "language");
 		positionInFile = XmlUtils.GetStringValue(in_node, "positionInFile");
 		currentMusic = XmlUtils.GetStringValue(in_node, "currentMusic");
 		speaker = XmlUtils.GetStringValue(in_node, "speaker");

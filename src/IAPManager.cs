@@ -82,6 +82,10 @@ public class IAPManager : IStoreListener {
     }
 
     private static int EpisodeNumberFromLocalizedTitle(Product in_product) {
+        // A product the store doesn't have comes with an empty title, and no episode.
+        if (string.IsNullOrEmpty(in_product.metadata.localizedTitle)) {
+            return -1;
+        }
         char lastCharacterFromTitle = in_product.metadata.localizedTitle[in_product.metadata.localizedTitle.Length - 1];
         int in_episodeNumber = lastCharacterFromTitle - '0';
         return in_episodeNumber;
@@ -118,7 +122,9 @@ public class IAPManager : IStoreListener {
     public void OnPurchaseFailed(Product in_product, PurchaseFailureReason in_failure) {
         AlertBox.Show("Unable to complete purchase\r\nError: " + in_failure, null, "OK");
         transactionLocked = false;
-        _purchaseCompleteCallback();
+        if (_purchaseCompleteCallback != null) {
+            _purchaseCompleteCallback();
+        }
         // A product purchase attempt did not succeed. Check failureReason for more detail. Consider sharing 
         // this reason with the user to guide their troubleshooting actions.
     }

@@ -98,14 +98,13 @@ public class PhoneDisplay : DialogueDisplay
 
     public void AddTextMessage (string in_message, string in_speaker)
     {
-        // Matched against the English text before localizing, but the stored contents are
-        // localized, so outside English a repeated line is not caught. Empty text and repeats are
+        // Localized before the match, as the stored contents are. Empty text and repeats are
         // dropped without a bubble.
+        in_message = LocalizeString (in_message);
         if (string.IsNullOrEmpty (in_message) || _displayedMessages.Exists (in_phoneMessage => in_phoneMessage.messageContents == in_message)) {
             return;
         }
 
-        in_message = LocalizeString (in_message);
         // Slides the holder up by one bubble height, then the delayed step puts it back and adds
         // the real bubble, so the new bubble appears to push the others up.
         LeanTween.moveY (_holderTransform, _holderOrigin.y + textMessageHeight, messageDisplaySpeed);

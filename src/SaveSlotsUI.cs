@@ -156,15 +156,16 @@ public class SaveSlotsUI : MonoBehaviour
     {
         SaveFile.EraseSaveSlot (in_slot);
 
-        foreach (var meta in slotsMetadata)
-        {
-            meta.UpdateMetadata ();
-        }
-
         // Erasing the active slot leaves no save to play into, so another slot must be found.
         if (in_slot == AppSettings.SaveSlot)
         {
             FindUseableSlotOrGoToCharacterMenu ();
+        }
+
+        // After the slot change, so entries that follow the active slot show the new one.
+        foreach (var meta in slotsMetadata)
+        {
+            meta.UpdateMetadata ();
         }
     }
 

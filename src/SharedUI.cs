@@ -250,6 +250,13 @@ public class SharedUI : MonoBehaviour
             var _anchoredNormalized = NormalizeFlashCharacterPositionForUnity(in_newX, _newY, _canonicalTransform);
 
             LeanTween.move(_canonicalTransform, _anchoredNormalized, 0.5f).setEase(LeanTweenType.easeOutQuad);
+
+            // The saved entry takes the new x, so a reload puts the character where it moved to.
+            int _savedIndex = SaveFile.BackgroundCharacters.FindIndex(_entry => _entry.StartsWith(in_name + "|"));
+            if (in_saveNewCharacter && _savedIndex >= 0)
+            {
+                SaveFile.BackgroundCharacters[_savedIndex] = in_name + "|" + in_newX + "|" + _newY;
+            }
             #endregion
         }
     }
@@ -258,9 +265,9 @@ public class SharedUI : MonoBehaviour
     {
         for (int _i = 0; _i < SaveFile.BackgroundCharacters.Count; _i++)
         {
-            // Contains is a substring match, so the name "Al" would also remove "Alex" entries.
-            // The index is stepped back after RemoveAt so the next entry is not skipped.
-            if (SaveFile.BackgroundCharacters[_i].Contains(in_name))
+            // Only entries of this name ("name|x|y") match. The index is stepped back after
+            // RemoveAt so the next entry is not skipped.
+            if (SaveFile.BackgroundCharacters[_i].StartsWith(in_name + "|"))
             {
                 SaveFile.BackgroundCharacters.RemoveAt(_i--);
             }

@@ -30,13 +30,6 @@ public class TextTyper : MonoBehaviour
     {
         _display = GetComponent <Text> ();
 
-        // Text set in the editor is taken over and typed out at start.
-        if (null != _display && !string.IsNullOrEmpty (_display.text))
-        {
-            SetString (_display.text);
-            _display.text = string.Empty;
-        }
-
         if (null != typingSFX)
         {
             // A looping sound that plays while typing and stops when typing ends.
@@ -44,6 +37,13 @@ public class TextTyper : MonoBehaviour
             _sound.loop = true;
             _sound.clip = typingSFX;
             AppGlobal.instance.muteController.AddSoundSource (_sound);
+        }
+
+        // Text set in the editor is taken over and typed out at start, with the typing sound.
+        if (null != _display && !string.IsNullOrEmpty (_display.text))
+        {
+            SetString (_display.text);
+            _display.text = string.Empty;
         }
     }
 
@@ -61,6 +61,7 @@ public class TextTyper : MonoBehaviour
         _string          = StringLocalizer.GetString (in_string);
         _beganTypingTime = Time.time;
         _state           = STATE_TYPING;
+        _jumpToEnd       = false;
 
         if (null != _sound)
         {

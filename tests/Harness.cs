@@ -125,11 +125,12 @@ public static class Saved
     }
 
     public static (string, string) Slot(int in_slot = 0, string in_episode = "episode1", string in_file = "sc_day1_morningroom", string in_position = "0",
-        string in_music = "neutral", string in_extra = "", string in_variables = "", string in_name = "Ann", string in_user = "autosave")
+        string in_music = "neutral", string in_extra = "", string in_variables = "", string in_name = "Ann", string in_user = "autosave",
+        string in_language = "en")
     {
         return (in_slot + "_" + in_user + ".xml", "<autosave><player>" + in_name + "</player><pronoun>theyThemTheirs</pronoun><gender>male</gender><currentEpisode>"
             + in_episode + "</currentEpisode><timestamp>1/2/2020 10:00:00</timestamp><variables>" + in_variables + "</variables><episode><baseURL>"
-            + in_episode + "</baseURL><filename>" + in_file + "</filename><positionInFile>" + in_position + "</positionInFile><currentMusic>"
+            + in_episode + "</baseURL><filename>" + in_file + "</filename><positionInFile>" + in_position + "</positionInFile><language>" + in_language + "</language><currentMusic>"
             + in_music + "</currentMusic><displayMode>normal</displayMode>" + in_extra + "</episode></autosave>");
     }
 }

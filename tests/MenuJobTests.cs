@@ -73,9 +73,9 @@ public class MenuJobTests
     [Fact]
     public void LanguageQuitAndEscapeOnEachScreen()
     {
-        // A load keeps the "en" default, so the game's own setter gives the save another language.
-        PlayerRun p = Saved.Game("MainMenu");
-        p.Call("SaveFile", "set_Language", "zh");
+        // The saved language is loaded, so the game's autosave keeps it until English is pressed.
+        PlayerRun p = Saved.Game("MainMenu", Saved.Slot(in_language: "zh"));
+        p.Do("press Continue", "press Home");
         Assert.Contains("<language>zh</language>", p.File("0_autosave.xml"));
         p.Do("press English");
         Assert.Contains("<language>en</language>", p.File("0_autosave.xml"));
@@ -206,8 +206,12 @@ public class StoreVideoAndEndJobTests
         Assert.DoesNotContain("Sale: (button)", after);
         Assert.Contains("Preview Description: While trying to solve the mystery of Em", after);
 
+        // A second AppGlobal, as a scene holding one would make, is dropped: the video rewards once.
         PlayerRun episodes = Saved.Game("Episodes");
-        Assert.Contains("Alert Message: Unable to complete purchase", episodes.Do("press Watch Video", "wait 3"));
+        episodes.Call("MenuPrefabs", "AppGlobal");
+        string rewarded = episodes.Do("press Watch Video", "wait 3");
+        Assert.Contains("Alert Message: Unable to complete purchase", rewarded);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(rewarded, "Triggering discount purchase"));
     }
 
     [Fact]
@@ -247,6 +251,7 @@ public class StoreVideoAndEndJobTests
         PlayerRun p = new PlayerRun("OBBDownloader");
         Assert.Contains("Allow Storage: (button)", p.last);
         Assert.DoesNotContain("== MainMenu", p.Do("wait 2"));
+        Assert.Contains("Allow Storage: (button)", p.Do("wait 61"));
         string flow = p.Do("press Allow Storage") + p.Do("wait 1");
         Assert.True(File.Exists(Path.Combine(p.data, "obb", "main.1.obb")));
         Assert.Contains("OBB downloading should be complete", flow);

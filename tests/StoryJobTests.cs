@@ -2,6 +2,7 @@
 // drive it, mostly on the Test Scripts tour (graphics/dx_main, then dx_second), and the error
 // paths they rest on.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Xml;
@@ -163,6 +164,7 @@ public class StoryJobTests
         Assert.Equal("abby|400|-205", Episode(p, "backgroundCharacters"));
         Clicks(p, 3);
         Assert.Equal(700f - 512f, Read(abby, "transform", "localPosition", "x"));
+        Assert.Equal(new[] { "abby|700|-205" }, (System.Collections.Generic.List<string>)p.Call("SaveFile", "get_BackgroundCharacters"));
         Assert.DoesNotContain("abby_bgCharacter", Clicks(p, 1));
         Assert.Null(Find(p, "abby_bgCharacter"));
     }
@@ -174,6 +176,7 @@ public class StoryJobTests
         Assert.Contains("Music: plays neutral at volume 0.97", p.Do("press Test Scripts"));
         Assert.Contains("Music: plays neutral at volume 1.00", Clicks(p, 1));
         Assert.Contains("SFX: plays school_bell at volume 1.00", Clicks(p, 4));
+        Assert.Equal("neutral", Episode(p, "currentMusic"));
         string crossfade = Clicks(p, 1);
         Assert.Contains("Music: plays neutral at volume 0.03", crossfade);
         Assert.Contains("Music Crossfade: plays tense at volume 0.97", crossfade);
@@ -230,6 +233,18 @@ public class StoryJobTests
         Assert.DoesNotContain("Speaker", paused);
         Assert.Contains("Player Display: Looking good today.", Clicks(p, 1));
         Assert.Equal("dx_second", Episode(p, "filename"));
+
+        // A locale with a decimal comma reads the wait's dotted decimal the same way.
+        CultureInfo locale = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Contains("Other Display: Done waiting.", Clicks(Tour("dx_main", "11"), 1));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = locale;
+        }
     }
 
     [Fact]

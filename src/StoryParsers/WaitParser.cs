@@ -26,8 +26,9 @@ public class WaitParser : MonoBehaviour
 
         var game = FindObjectOfType<GameController>();
         float waitTime;
-        // Unparseable text leaves waitTime at 0, so the story goes on almost at once.
-        float.TryParse(in_node.InnerText, out waitTime);
+        // Unparseable text leaves waitTime at 0, so the story goes on almost at once. The decimal
+        // point is a dot whatever the device's locale.
+        float.TryParse(in_node.InnerText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out waitTime);
         LeanTween.delayedCall(waitTime, game.AdvanceStory);
     }
 }
