@@ -132,11 +132,7 @@ public class AppGlobal : MonoBehaviour
 		
 		in_name = in_name.ToLower();
 
-		// A sound effect name never becomes the saved current music.
-		if( ! Configuration.IsSoundFileSFX(in_name))
-		{
-			UpdateCurrentMusicInGameMode(in_name);
-		}
+		UpdateCurrentMusicInGameMode(in_name);
 
 		if(Configuration.IsSoundFileSFX(in_name))
 		{
@@ -168,11 +164,11 @@ public class AppGlobal : MonoBehaviour
 
 	/// <summary>
 	/// Only the Game scene records music, so menu tracks never overwrite the track restored by
-	/// PlayLastGameAudio.
+	/// PlayLastGameAudio. A sound effect name is never recorded.
 	/// </summary>
 	void UpdateCurrentMusicInGameMode(string in_name)
 	{
-		if(SceneManager.GetActiveScene().name == "Game")
+		if(SceneManager.GetActiveScene().name == "Game" && ! Configuration.IsSoundFileSFX(in_name))
 		{
 			SaveFile.CurrentMusic = in_name;
 		}
