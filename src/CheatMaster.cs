@@ -159,7 +159,7 @@ public class CheatMaster : MonoBehaviour
         float lineHeight = 50;
 
         float column = Screen.width / 8;
-        float LineInterval = lineHeight + 15;
+        float lineInterval = lineHeight + 15;
         float height = lineHeight;
         float width = guistyle.fontSize * 15;
 
@@ -170,8 +170,8 @@ public class CheatMaster : MonoBehaviour
         for (int i = _cheats.Count - 1; i >= 0; i--)
         {
 
-            Rect lhsPos = new Rect(column * 1, topPad + (line) * LineInterval, column * 2, height);
-            Rect rhsPos = new Rect(column * 4, topPad + (line) * LineInterval, column * 3, height);
+            Rect lhsPos = new Rect(column * 1, topPad + (line) * lineInterval, column * 2, height);
+            Rect rhsPos = new Rect(column * 4, topPad + (line) * lineInterval, column * 3, height);
 
             GUI.Label(lhsPos, tex);
             GUI.Label(rhsPos, tex);

@@ -87,8 +87,8 @@ public class IAPManager : IStoreListener {
             return -1;
         }
         char lastCharacterFromTitle = in_product.metadata.localizedTitle[in_product.metadata.localizedTitle.Length - 1];
-        int in_episodeNumber = lastCharacterFromTitle - '0';
-        return in_episodeNumber;
+        int episodeNumber = lastCharacterFromTitle - '0';
+        return episodeNumber;
     }
 
     public void OnInitializeFailed(InitializationFailureReason in_error) {

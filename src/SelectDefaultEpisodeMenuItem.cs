@@ -28,9 +28,9 @@ public class SelectDefaultEpisodeMenuItem : MonoBehaviour
     {
         // Episode numbers below specialEpisodesBeginAt open the main list, all others open the
         // special list.
-        int slotted_forward = Configuration.NumberForEpisode (SaveFile.CurrentEpisode);
+        int episodeNumber = Configuration.NumberForEpisode (SaveFile.CurrentEpisode);
 
-        if (slotted_forward < specialEpisodesBeginAt)
+        if (episodeNumber < specialEpisodesBeginAt)
         {
             episodeListButton.Select ();
             // Invoking onClick runs the tab's own handlers too, not just the highlight.
@@ -46,9 +46,9 @@ public class SelectDefaultEpisodeMenuItem : MonoBehaviour
     private void SelectEpisode ()
     {
         // Episode numbers start at 1 and list indices at 0, e.g. episode 3 selects episodes[2].
-        int slotted_min = Configuration.NumberForEpisode (SaveFile.CurrentEpisode) - 1;
+        int episodeIndex = Configuration.NumberForEpisode (SaveFile.CurrentEpisode) - 1;
 
-        episodes [slotted_min].Select ();
-        episodes [slotted_min].onClick.Invoke ();
+        episodes [episodeIndex].Select ();
+        episodes [episodeIndex].onClick.Invoke ();
     }
 }

@@ -68,10 +68,10 @@ public class SharedUI : MonoBehaviour
     {
         // The player portrait folder is picked by gender presentation; others use the speaker
         // name. The path is characters/<folder>/<mood>.
-        var _characterName = "characters/" + (in_speaker == "player" ? SaveFile.GenderPresentation : in_speaker) + "/" + in_mood;
-        var _mainMenuTexture = Resources.Load<Texture>(_characterName);
+        var _portraitPath = "characters/" + (in_speaker == "player" ? SaveFile.GenderPresentation : in_speaker) + "/" + in_mood;
+        var _portraitTexture = Resources.Load<Texture>(_portraitPath);
 
-        in_game.speaker.texture = _mainMenuTexture; 
+        in_game.speaker.texture = _portraitTexture; 
 
         in_game.speaker.SetNativeSize();
     }
@@ -215,7 +215,7 @@ public class SharedUI : MonoBehaviour
         var _targetSprite = GameObject.Find(in_name + "_bgCharacter");
         if (_targetSprite == null)
         {
-            #region $"Instantiate as needed": workflow
+            #region Add a new character
             var _rawImageOfCharacter = InstantiateCharacterImage(in_name, _characterHolder);
             _rawImageOfCharacter.rectTransform.anchoredPosition = NormalizeFlashCharacterPositionForUnity(in_newX, _newY, _rawImageOfCharacter.rectTransform);
 
@@ -238,7 +238,7 @@ public class SharedUI : MonoBehaviour
         }
         else
         {
-            #region "Move a character from Point (x1, y1, z1) -> Point (x2, y2, z2)" :workflow
+            #region Move the existing character
             // Cancels a running fade and forces full alpha, so a character that was still fading
             // in or out stays visible while it moves.
             LeanTween.cancel(_targetSprite);
@@ -246,10 +246,10 @@ public class SharedUI : MonoBehaviour
             var _targetSpriteRawImage = _targetSprite.GetComponent<RawImage>();
             _targetSpriteRawImage.color = _targetSpriteRawImage.color.MakeSolid();
 
-            var _canonicalTransform = _targetSprite.GetComponent<RectTransform>();
-            var _anchoredNormalized = NormalizeFlashCharacterPositionForUnity(in_newX, _newY, _canonicalTransform);
+            var _targetTransform = _targetSprite.GetComponent<RectTransform>();
+            var _targetPosition = NormalizeFlashCharacterPositionForUnity(in_newX, _newY, _targetTransform);
 
-            LeanTween.move(_canonicalTransform, _anchoredNormalized, 0.5f).setEase(LeanTweenType.easeOutQuad);
+            LeanTween.move(_targetTransform, _targetPosition, 0.5f).setEase(LeanTweenType.easeOutQuad);
 
             // The saved entry takes the new x, so a reload puts the character where it moved to.
             int _savedIndex = SaveFile.BackgroundCharacters.FindIndex(_entry => _entry.StartsWith(in_name + "|"));
@@ -273,25 +273,25 @@ public class SharedUI : MonoBehaviour
             }
         }
 
-        var _rawImageOfCharacter = GameObject.Find(in_name + "_bgCharacter");
+        var _characterObject = GameObject.Find(in_name + "_bgCharacter");
 
-        if (null != _rawImageOfCharacter)
+        if (null != _characterObject)
         {
             if (in_transition == "fade out")
             {
-                var _canonicalTransform = _rawImageOfCharacter.GetComponent<RawImage>();
-                _canonicalTransform.color = Color.white;
-                LeanTween.alpha(_canonicalTransform.rectTransform, 0.0f, 0.5f);
+                var _characterImage = _characterObject.GetComponent<RawImage>();
+                _characterImage.color = Color.white;
+                LeanTween.alpha(_characterImage.rectTransform, 0.0f, 0.5f);
                 // 0.6 s is longer than the 0.5 s fade, so the object is destroyed after it turns
                 // fully transparent.
                 LeanTween.delayedCall(0.6f, () =>
                 {
-                    Destroy(_rawImageOfCharacter);
+                    Destroy(_characterObject);
                 });
             }
             else if (String.IsNullOrEmpty(in_transition))
             {
-                Destroy(_rawImageOfCharacter);
+                Destroy(_characterObject);
             }
             else
             {
@@ -361,9 +361,9 @@ public class SharedUI : MonoBehaviour
             }
 
             // If parsing fails, x stays at 0.
-            int.TryParse(_values[1], out int _canonicalX);
+            int.TryParse(_values[1], out int _savedX);
 
-            SharedUI.AddCharacterToBackground(_values[0], _canonicalX, String.Empty, false);
+            SharedUI.AddCharacterToBackground(_values[0], _savedX, String.Empty, false);
             LOADED_BACKGROUND_CHARACTERS.Add(_values[0]);
         }
 

@@ -25,17 +25,17 @@ public class StringExtractor : MonoBehaviour
         Debug.Log("directoryPath: " + directoryPath);
 
         string[] filePaths = Directory.GetFiles(directoryPath);
-        foreach (string s in filePaths)
+        foreach (string filePath in filePaths)
         {
             // Skips Unity's .meta companion files.
-            if (s.Contains(".meta"))
+            if (filePath.Contains(".meta"))
             {
                 continue;
             }
 
-            string s2 = string.Join(string.Empty, s.Split(new string[] { ".xml" }, System.StringSplitOptions.None));// remove extension
+            string pathWithoutExtension = string.Join(string.Empty, filePath.Split(new string[] { ".xml" }, System.StringSplitOptions.None));// remove extension
             // Splits on the platform's directory separator after the chapter name.
-            string[] parsedFile = s2.Split(new string[] { chapterName + Path.DirectorySeparatorChar }, System.StringSplitOptions.None);// remove directory path
+            string[] parsedFile = pathWithoutExtension.Split(new string[] { chapterName + Path.DirectorySeparatorChar }, System.StringSplitOptions.None);// remove directory path
 
             string filename = parsedFile[1];
             allText += "FILE: " + filename + "\r\n";

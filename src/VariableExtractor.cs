@@ -20,16 +20,16 @@ public class VariableExtractor : MonoBehaviour
         string setVarsContent = "Variables set in episode " + episodeName + ":\r\n";
         string noVarsContent = "* No variables set in these files:\r\n";
         string[] filePaths = Directory.GetFiles(directoryPath);
-        foreach (string s in filePaths)
+        foreach (string filePath in filePaths)
         {
-            if (s.Contains(".meta"))
+            if (filePath.Contains(".meta"))
             {
                 continue;
             }
 
-            string s2 = string.Join(string.Empty, s.Split(new string[] { ".xml" }, System.StringSplitOptions.None));// remove extension
+            string pathWithoutExtension = string.Join(string.Empty, filePath.Split(new string[] { ".xml" }, System.StringSplitOptions.None));// remove extension
             // As in StringExtractor, this splits on the platform's directory separator.
-            string[] parsedFile = s2.Split(new string[] { episodeName + Path.DirectorySeparatorChar }, System.StringSplitOptions.None);// remove directory path
+            string[] parsedFile = pathWithoutExtension.Split(new string[] { episodeName + Path.DirectorySeparatorChar }, System.StringSplitOptions.None);// remove directory path
 
             string filename = parsedFile[1];
 

@@ -184,8 +184,8 @@ public class IfParser : MonoBehaviour
     private static bool NextBranchIsInCurrentScript(XmlNode in_branch)
     {
         // Only the success of the parse is used; the parsed number is ignored.
-        int goTotNum;
-        return int.TryParse(in_branch.InnerText, out goTotNum);
+        int lineNumber;
+        return int.TryParse(in_branch.InnerText, out lineNumber);
     }
 }
 }
