@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Xml;
-using FileOps = System.IO.File;
-using Directory = System.IO.Directory;
 
 /// <summary>
 /// Static store for one save slot's game state, written as XML files named by slot number in the
@@ -16,7 +14,7 @@ public class SaveFile
         string autosavePath = FileUtils.GetApplicationDataPath() + GetAutosaveFilenameForSlot(AppSettings.SaveSlot);
         // Prefers the autosave because every setter rewrites it, so it holds the newest state. The
         // user save is the fallback.
-        string filePath = FileOps.Exists(autosavePath) ? autosavePath : FileUtils.GetApplicationDataPath() + GetUserSaveFilenameForSlot(AppSettings.SaveSlot);
+        string filePath = File.Exists(autosavePath) ? autosavePath : FileUtils.GetApplicationDataPath() + GetUserSaveFilenameForSlot(AppSettings.SaveSlot);
         LoadFromFile(filePath);
     }
 
@@ -36,7 +34,7 @@ public class SaveFile
 
     private static void LoadFromFile(string in_filePath)
     {
-        if (!FileOps.Exists(in_filePath))
+        if (!File.Exists(in_filePath))
         {
             // A missing file leaves the state in memory untouched instead of resetting it.
             return;
@@ -148,8 +146,8 @@ public class SaveFile
 
     public static void EraseSaveSlot(int in_slot)
     {
-        FileOps.Delete(FileUtils.GetApplicationDataPath() + GetAutosaveFilenameForSlot(in_slot));
-        FileOps.Delete(FileUtils.GetApplicationDataPath() + GetUserSaveFilenameForSlot(in_slot));
+        File.Delete(FileUtils.GetApplicationDataPath() + GetAutosaveFilenameForSlot(in_slot));
+        File.Delete(FileUtils.GetApplicationDataPath() + GetUserSaveFilenameForSlot(in_slot));
         if (AppSettings.SaveSlot == in_slot)
         {
             // Clearing memory only for the active slot keeps the other slots' in-memory state out
@@ -611,7 +609,7 @@ public class SaveFile
     {
         string savePath = FileUtils.GetApplicationDataPath() + GetUserSaveFilenameForSlot(in_saveSlot);
         string autoPath = FileUtils.GetApplicationDataPath() + GetAutosaveFilenameForSlot(in_saveSlot);
-        return FileOps.Exists(savePath) || FileOps.Exists(autoPath);
+        return File.Exists(savePath) || File.Exists(autoPath);
     }
 
     public static bool IsEpisodePlayable(int in_selectedEpisode)
@@ -630,7 +628,7 @@ public class SaveFile
     {
         SaveMetadata data = null;
         string path = FileUtils.GetApplicationDataPath() + (in_checkUser ? GetUserSaveFilenameForSlot(in_saveSlot) : GetAutosaveFilenameForSlot(in_saveSlot));
-        if (FileOps.Exists(path))
+        if (File.Exists(path))
         {
             data = new SaveMetadata();
             XmlDocument saveData = new XmlDocument();
