@@ -20,7 +20,7 @@ public class DebugExportScripts : MonoBehaviour
             Directory.CreateDirectory(folder);
             // Creates subfolders episode1 to episode9 to match the prefixes in
             // PRECOMPILED_FILE_NAMES.
-            for (int i = 1; i <= 9; i++)
+            for (int i = Configuration.FIRST_EPISODE_NUMBER; i <= Configuration.LAST_EPISODE_NUMBER; i++)
             {
                 Directory.CreateDirectory(folder + "episode" + i);
             }

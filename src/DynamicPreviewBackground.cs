@@ -28,7 +28,7 @@ public class DynamicPreviewBackground : MonoBehaviour
         int episode = Configuration.NumberForEpisode(SaveFile.CurrentEpisode);
         // Episode numbers above 9 are lowered by one before texture lookup, so 10 and 9 share the
         // same images.
-        if( episode > 9 )
+        if( episode > Configuration.LAST_EPISODE_NUMBER )
         {
             episode--;
         }

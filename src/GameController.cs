@@ -256,7 +256,7 @@ public class GameController : MonoBehaviour
         if (DebugSettings.SkipConversations && allowClickToAdvance)
         {
             _lastClickAt = Time.time;
-            LeanTween.delayedCall(0.1f, AdvanceStory);
+            LeanTween.delayedCall(Configuration.SECONDS_TO_DELAY_ADVANCE_ON_SKIP_MODE, AdvanceStory);
         }
     }
 
@@ -270,7 +270,7 @@ public class GameController : MonoBehaviour
         if (DebugSettings.SkipConversations && allowClickToAdvance)
         {
             _lastClickAt = Time.time;
-            LeanTween.delayedCall(0.1f, AdvanceStory);
+            LeanTween.delayedCall(Configuration.SECONDS_TO_DELAY_ADVANCE_ON_SKIP_MODE, AdvanceStory);
         }
     }
 
@@ -526,7 +526,7 @@ public class GameController : MonoBehaviour
         bool inputIgnoredBecauseDebugToolIsActive       = DebugSettings.debugToolActive;
         // Taps within 0.7 s of the last advance are dropped, and so are taps on an object named
         // "home".
-        bool inputIgnoredBecauseDuplicateSignal         = Time.time - _lastClickAt <= 0.7f;
+        bool inputIgnoredBecauseDuplicateSignal         = Time.time - _lastClickAt <= Configuration.SECONDS_BETWEEN_TAPS_CLICKS;
 
         bool inputIgnored = 
             inputIgnoredBecausePhoneHasPendingText || 

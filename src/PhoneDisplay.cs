@@ -110,7 +110,7 @@ public class PhoneDisplay : DialogueDisplay
         LeanTween.moveY (_holderTransform, _holderOrigin.y + textMessageHeight, messageDisplaySpeed);
 
         // The extra 0.1 s lets the slide finish before the snap back, so the jump cannot be seen.
-        LeanTween.delayedCall (messageDisplaySpeed + 0.1f, () => {
+        LeanTween.delayedCall (messageDisplaySpeed + Configuration.TIMING_FUDGE_FACTOR, () => {
             _holderTransform.anchoredPosition = _holderOrigin;
 
             string messageTemplate = in_speaker == "player" ? "PhoneMessageSent" : "PhoneMessageReceived";
@@ -164,7 +164,7 @@ public class PhoneDisplay : DialogueDisplay
 
         LeanTween.moveY (_holderTransform, _holderOrigin.y + imageMessageHeight, messageDisplaySpeed);
 
-        LeanTween.delayedCall (messageDisplaySpeed + 0.1f, () =>
+        LeanTween.delayedCall (messageDisplaySpeed + Configuration.TIMING_FUDGE_FACTOR, () =>
         {
             _holderTransform.anchoredPosition = _holderOrigin;
 
@@ -221,7 +221,7 @@ public class PhoneDisplay : DialogueDisplay
     {
         // Ignores taps within 0.8 s of the last send, which covers the 0.7 s delay before the
         // story moves on.
-        if (DebugSettings.debugToolActive == false && Time.time > _lastClick + 0.7f + 0.1f)
+        if (DebugSettings.debugToolActive == false && Time.time > _lastClick + Configuration.SECONDS_BETWEEN_TAPS_CLICKS + Configuration.TIMING_FUDGE_FACTOR)
         {
             // Sending is blocked while the typer is still printing, so only a fully typed line is
             // sent.
@@ -237,7 +237,7 @@ public class PhoneDisplay : DialogueDisplay
                 AddTextMessage (display.text, SaveFile.Speaker);
                 typer.Clear ();
 
-                LeanTween.delayedCall (0.7f, () =>
+                LeanTween.delayedCall (Configuration.SECONDS_BETWEEN_TAPS_CLICKS, () =>
                 {
                     _game.PhoneHasPendingText = false;
                     _game.AdvanceStory();

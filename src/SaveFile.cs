@@ -138,7 +138,7 @@ public class SaveFile
     public static void EraseAllSaveSlots()
     {
         // Erases slots 0, 1 and 2 only. Any higher slot number is left on disk.
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < Configuration.NUMBER_OF_SLOTS; i++)
         {
             EraseSaveSlot(i);
         }

@@ -175,7 +175,7 @@ public class SaveSlotsUI : MonoBehaviour
 		bool lastSlotErased = true;
 
 		// if there are other erased slots, use one.
-		for (int i = 0; lastSlotErased && i < 3; i++)
+		for (int i = 0; lastSlotErased && i < Configuration.NUMBER_OF_SLOTS; i++)
         {
 			if (SaveFile.SaveExistsForSlot (i))
             {

@@ -228,7 +228,7 @@ public class SharedUI : MonoBehaviour
             if (in_transition == "fade in")
             {
                 _rawImageOfCharacter.color = _rawImageOfCharacter.color.MakeTransparent();
-                LeanTween.alpha(_rawImageOfCharacter.rectTransform, 1.0f, 0.5f);
+                LeanTween.alpha(_rawImageOfCharacter.rectTransform, 1.0f, Configuration.SECONDS_TO_TRANSITION_BACKGROUND_CHARACTERS);
             }
             else if (!String.IsNullOrEmpty(in_transition))
             {
@@ -249,7 +249,7 @@ public class SharedUI : MonoBehaviour
             var _targetTransform = _targetSprite.GetComponent<RectTransform>();
             var _targetPosition = NormalizeFlashCharacterPositionForUnity(in_newX, _newY, _targetTransform);
 
-            LeanTween.move(_targetTransform, _targetPosition, 0.5f).setEase(LeanTweenType.easeOutQuad);
+            LeanTween.move(_targetTransform, _targetPosition, Configuration.SECONDS_TO_TRANSITION_BACKGROUND_CHARACTERS).setEase(LeanTweenType.easeOutQuad);
 
             // The saved entry takes the new x, so a reload puts the character where it moved to.
             int _savedIndex = SaveFile.BackgroundCharacters.FindIndex(_entry => _entry.StartsWith(in_name + "|"));
@@ -281,7 +281,7 @@ public class SharedUI : MonoBehaviour
             {
                 var _characterImage = _characterObject.GetComponent<RawImage>();
                 _characterImage.color = Color.white;
-                LeanTween.alpha(_characterImage.rectTransform, 0.0f, 0.5f);
+                LeanTween.alpha(_characterImage.rectTransform, 0.0f, Configuration.SECONDS_TO_TRANSITION_BACKGROUND_CHARACTERS);
                 // 0.6 s is longer than the 0.5 s fade, so the object is destroyed after it turns
                 // fully transparent.
                 LeanTween.delayedCall(0.6f, () =>
@@ -316,7 +316,7 @@ public class SharedUI : MonoBehaviour
                 continue;
             }
             
-            LeanTween.alpha(_characterImage.rectTransform, 0.0f, 0.5f);
+            LeanTween.alpha(_characterImage.rectTransform, 0.0f, Configuration.SECONDS_TO_TRANSITION_BACKGROUND_CHARACTERS);
             // The delayed destroy is tied to the character's object, and 0.6 s lets the 0.5 s fade
             // finish first.
             LeanTween.delayedCall(_characterImage.gameObject, 0.6f, () =>

@@ -33,7 +33,7 @@ public class UserChoiceSelectButton : MonoBehaviour, IPointerClickHandler
     {
         // Ignore taps while a previous confirm is still running, while phone text is pending, with
         // no selection (-1) or an empty node, or while the debug tool is open.
-        if (!_interactable || _game.PhoneHasPendingText || userChoiceDisplay.currentChoice == -1 ||
+        if (!_interactable || _game.PhoneHasPendingText || userChoiceDisplay.currentChoice == UserChoiceDisplay.NO_SELECTION ||
             String.IsNullOrEmpty(userChoiceDisplay.choiceNodes[userChoiceDisplay.currentChoice]) || DebugSettings.debugToolActive)
         {
             return;
@@ -57,7 +57,7 @@ public class UserChoiceSelectButton : MonoBehaviour, IPointerClickHandler
             HandlePhoneMode(_message);
             ResetTextForNextTime();
 
-            userChoiceDisplay.currentChoice = -1;
+            userChoiceDisplay.currentChoice = UserChoiceDisplay.NO_SELECTION;
             _interactable = true;
 
             // AdvanceStory runs only after the half-second wait, while GoTo below runs at once, so

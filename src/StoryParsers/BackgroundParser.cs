@@ -85,7 +85,7 @@ public class BackgroundParser : MonoBehaviour
 
         in_game.background.texture = in_newBackgroundTexture;
 
-        LeanTween.alpha( in_game.backgroundFader.rectTransform, 0, 0.5f );
+        LeanTween.alpha( in_game.backgroundFader.rectTransform, 0, Configuration.BACKGROUND_CROSSFADE_TIME );
     }
 }
 }

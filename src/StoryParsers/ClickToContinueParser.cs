@@ -38,7 +38,7 @@ public class ClickToContinueParser : MonoBehaviour
         if ( DebugSettings.SkipConversations )
         {
 			// Skip dialogue without a click
-			LeanTween.delayedCall( 0.1f, game.AdvanceStory );
+			LeanTween.delayedCall( Configuration.SECONDS_TO_DELAY_ADVANCE_ON_SKIP_MODE, game.AdvanceStory );
         }
     }
 }

@@ -41,7 +41,7 @@ public class PhoneStartParser : MonoBehaviour
 		game.phoneDisplay.firstMessageReceivedThisSession = true;
 
         // Small delay to return back to game
-        LeanTween.delayedCall(0.5f, game.AdvanceStory);
+        LeanTween.delayedCall(Configuration.SECONDS_TO_TRANSITION_PHONE_MODE, game.AdvanceStory);
     }
 }
 }

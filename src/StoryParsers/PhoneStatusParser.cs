@@ -45,7 +45,7 @@ public class PhoneStatusParser : MonoBehaviour
 		
         // The pending-text flag is cleared just before advancing, one second later, so the status
         // stays up that long.
-        LeanTween.delayedCall( 1f, () => { _game.PhoneHasPendingText = false; _game.AdvanceStory(); } );
+        LeanTween.delayedCall( Configuration.SECONDS_TO_TRANSITION_ON_PHONE_MESSAGE, () => { _game.PhoneHasPendingText = false; _game.AdvanceStory(); } );
     }
 }
 }
