@@ -14,7 +14,7 @@ public class DebugExportScripts : MonoBehaviour
     {
         // Spaces and slashes in the invariant timestamp become dashes and colons are dropped, so
         // the result is legal as a folder name.
-        string folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify) + "/Scripts-Exported-" + DateTime.Now.ToString(CultureInfo.InvariantCulture).Replace(" ", "-").Replace("/", "-").Replace(":", string.Empty).ToString() + "/";
+        string folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify) + "/Scripts-Exported-" + DateTime.Now.ToString(CultureInfo.InvariantCulture).Replace(" ", "-").Replace("/", "-").Replace(":", string.Empty) + "/";
         if (!Directory.Exists(folder))
         {
             Directory.CreateDirectory(folder);

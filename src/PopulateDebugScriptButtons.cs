@@ -405,7 +405,7 @@ public class PopulateDebugScriptButtons : MonoBehaviour
                 // The spacer prefab is loaded again for each marker. That is a small cost, given
                 // how few markers there are.
                 var spacerPrefab = Resources.Load<Image>(SPACER_PREFAB_NAME);
-                var instance = Instantiate(spacerPrefab, base.gameObject.transform, false);
+                Instantiate(spacerPrefab, base.gameObject.transform, false);
                 continue;
             }
 
