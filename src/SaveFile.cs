@@ -104,8 +104,8 @@ public class SaveFile
         // back.
         saveData.DocumentElement.AppendChild(XmlUtils.CreateNode(saveData, "dating", Dating));
 
-        string timestampFormat = System.DateTime.Now.ToString(CultureInfo.InvariantCulture);
-        saveData.DocumentElement.AppendChild(XmlUtils.CreateNode(saveData, "timestamp", timestampFormat));
+        string timestamp = System.DateTime.Now.ToString(CultureInfo.InvariantCulture);
+        saveData.DocumentElement.AppendChild(XmlUtils.CreateNode(saveData, "timestamp", timestamp));
 
         //Populate variables
         string variableString = VariablesToString(variables);
