@@ -15,8 +15,8 @@ public class PopulateDebugScriptButtons : MonoBehaviour
     /// Resources paths with no extension, grouped by episode. Each button shows a path and
     /// DebugScriptButton splits it at the first "/", so every entry needs an "episodeN/" prefix
     /// except the spacer marker. The exporter also writes each entry to a file in an "episodeN"
-    /// folder, and it only creates folders episode1 to episode9. A tenth episode needs that loop
-    /// changed, or the export fails. "Scroll View Spacer" is not a script. It adds an image gap
+    /// folder, and it only creates folders up to Configuration.LAST_EPISODE_NUMBER (episode9). A
+    /// tenth episode needs that number raised, or the export fails. "Scroll View Spacer" is not a script. It adds an image gap
     /// between groups and is skipped on export, so it must match SPACER_PREFAB_NAME exactly. Order
     /// here is display order.
     /// </summary>
